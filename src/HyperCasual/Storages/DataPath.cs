@@ -1,0 +1,10 @@
+namespace HyperCasual.Storages
+{
+    /// <summary>
+    /// Implementations expose a storage location through Path.
+    /// </summary>
+    public interface DataPath
+    {
+        string Path { get; }
+    }
+}

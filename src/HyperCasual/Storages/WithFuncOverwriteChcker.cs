@@ -1,0 +1,23 @@
+using System;
+
+namespace HyperCasual.Storages
+{
+    public class WithFuncOverwriteChcker<T> : OverwriteChecker<T>
+    {
+        private Func<T, T, bool> func;
+
+        public WithFuncOverwriteChcker(Func<T, T, bool> func)
+        {
+            this.func = func;
+        }
+
+        /// <summary>
+        /// The first argument is the stored value and the second is the new one; true means
+        /// overwrite.
+        /// </summary>
+        public bool NeedOverwrite(T onStorage, T passed)
+        {
+            return func(onStorage, passed);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+using Extensions;
+using Dralavel;
+
+/// <summary>
+/// Empty panel type that adds nothing to Panel.
+/// </summary>
+public class RealSkinPanel : Panel {
+    public RealSkinPanel() {}
+}

@@ -1,0 +1,10 @@
+namespace HyperCasual
+{
+    /// <summary>
+    /// A settings object that is set up once when the game starts.
+    /// </summary>
+    public interface IInitializable
+    {
+        void Init();
+    }
+}

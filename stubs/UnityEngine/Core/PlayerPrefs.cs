@@ -1,0 +1,39 @@
+// Stand-in for UnityEngine.PlayerPrefs, kept in a JSON file under Application.persistentDataPath.
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, object> values;
+        static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (values != null) return values;
+                values = new Dictionary<string, object>();
+                if (File.Exists(FilePath))
+                    foreach (var p in JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath)))
+                        values[p.Key] = p.Value is long l ? (object)(int)l : p.Value is double d ? (object)(float)d : p.Value;
+                return values;
+            }
+        }
+        internal static void Reload() => values = null;
+
+        static void Set(string key, object value) { Values[key] = value; Save(); }
+        public static void SetInt(string key, int value) => Set(key, value);
+        public static void SetFloat(string key, float value) => Set(key, value);
+        public static void SetString(string key, string value) => Set(key, value ?? "");
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
+        public static float GetFloat(string key, float defaultValue = 0f) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static bool HasKey(string key) => Values.ContainsKey(key);
+        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static void Save() => File.WriteAllText(FilePath, JsonConvert.SerializeObject(Values));
+    }
+}

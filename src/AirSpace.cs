@@ -44,6 +44,7 @@ public class AirSpace : BaseFloor
         // called before Place.
         base.Place(floorInfo);
         mySide = SingletonMonoBehaviour<GroundManager>.Instance.PutGround(this, EndPos, sideType, putTrafficSignal);
+        (mySide as SideRoad)?.Activate(this, () => Random.Range(1.5f, 3f));
         UpdateCenterColor();
     }
 

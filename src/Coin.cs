@@ -85,7 +85,7 @@ public class Coin : MapObject
         // A player state of 0 ignores pickups entirely.
         if (0 == ((ThisGameManager)SingletonMonoBehaviour<GameManager>.Instance).Player.MyState) return;
 
-        SpawnerType type = myType == Type.Normal ? SpawnerType.CoinEffect : SpawnerType.CoinEffectBig;
+        SpawnerType type = myType == Type.Normal ? SpawnerType.CoinEffect : SpawnerType.BigCoinEffect;
 
         SingletonMonoBehaviour<ObjectPutter>.Instance.PutObject(type).GetComponent<BaseEffect>().PlayEffect( MyWorldPos );
 

@@ -61,7 +61,7 @@ public class CrossingAlarm : MapObject
                 StartCoroutine(Delay(1.2f, () => {
                     SoundManager.Instance.Play(SoundType.SE, trainSound, transform, SoundManager.Space.ThreeD, volume: 0.8f);
                 }));
-                SoundManager.Instance.SetUpThreeDSound(id, range: 12);
+                SoundManager.Instance.SetUpThreeDSound(id, 0f, 0f, 12f);
             }
             // Six flashes at 0.1s each give 0.6s of flashing before the train spawns.
             for (var i = 0; i < 6; i++)

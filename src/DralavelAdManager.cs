@@ -1,5 +1,5 @@
 using HyperCasual.Ads;
-using HyperCasual.Calculator;
+using static HyperCasual.Calculator;
 using HyperCasual.Conditions;
 using Dralavel;
 

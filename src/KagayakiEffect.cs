@@ -56,6 +56,6 @@ public class KagayakiEffect : uGUIParts
         if (duration <= 0) { duration = 0.001f; }
         // Stopping the previous sweep first keeps two sweeps from writing the anchors at once.
         if (kagayakiCor != null) { StopCoroutine(kagayakiCor); }
-        kagayakiCor = StartCoroutine(DoCoroutine(duration, curve, UpdateKagayaki));
+        kagayakiCor = StartCoroutine(DoCoroutine(duration, curve, UpdateKagayaki, null));
     }
 }

@@ -1,4 +1,4 @@
-using HyperCasual;
+using IOUtility = HyperCasual.IOUtility;
 using Dralavel;
 using UnityEngine;
 

@@ -12,7 +12,7 @@ public class NearMissArea : MonoBehaviour
         // Only obstacles count, and never while the limiter is off or while the player is jumping.
         if (coll.CompareTag("Obstacle") == false) return;
         if (PlayerMover.limiter == false) return;
-        if (playerProvider.MyState == PlayerController.State.Jump) return;
+        if (playerProvider.IsAir) return;
         int currentAddScore = LevelManager.Instance.CurrentAddScore;
         Vector3 pointOnMyTrail = coll.ClosestPoint(transform.position);
         // A hit less than 1 unit to the side is pushed 2 units outward, so an offset of 0.4

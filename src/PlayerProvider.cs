@@ -3,7 +3,6 @@ using System.Collections;
 using System.Linq;
 using Dralavel;
 using UnityEngine;
-using Extensions;
 
 /// <summary>
 /// The parts listed here are fetched in Awake, and PlayerCollider is not among them, so it must be

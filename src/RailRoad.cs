@@ -1,7 +1,6 @@
 using System;
 using Dralavel;
 using UnityEngine;
-using Extensions;
 using UnityEngine.Rendering;
 
 public class RailRoad : BaseSide, ITrainRoad {

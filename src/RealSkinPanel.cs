@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Extensions;
 using Dralavel;
 
 /// <summary>

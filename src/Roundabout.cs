@@ -1,7 +1,6 @@
 using Dralavel;
 using System.Collections.Generic;
 using UnityEngine;
-using ThisGameManager = Dralavel.GameManager;
 
 /// <summary>
 /// Roundabout section: the player follows a half circle of waypoints around a centre while a
@@ -193,7 +192,7 @@ public class Roundabout : BilliardsRoad
     /// </summary>
     public override void Reached(Transform cTrans)
     {
-        playerMover = GameManager.Instance.Player.GetComponent<PlayerMover>();
+        playerMover = ((ThisGameManager)GameManager.Instance).Player.GetComponent<PlayerMover>();
         playerMover.IsKinematic = false;
         playerMover.WayPointMover.Init(wayPoints);
         base.Reached(cTrans);

@@ -101,6 +101,7 @@ public class ThisGameManager : GameManager {
         continuedCount++;
         panelSwitcher.HideEvent(PanelType.Continue);
         playerProvider.Reactivate();
+        ((TargetTrackingCamera)SingletonMonoBehaviour<CameraProvider>.Instance.Tracker).Reactivate();
     }
 
     // ゲームクリア

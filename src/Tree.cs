@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Dralavel;
-using static Dralavel.ColorUtility;
 
 public class Tree : MapObject {
     [SerializeField]

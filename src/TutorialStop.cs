@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using static Dralavel.ObjectSearcher;
 
-public class TutorialStop : Road {
+public class TutorialStop : AirSpace {
     public bool IsReleased { get; set; } = false;
 
     protected override void Awake() {

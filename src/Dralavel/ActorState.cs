@@ -4,7 +4,9 @@ namespace Dralavel {
         public enum State {
             Ignore,
             Operational,
-            Goal
+            Goal,
+            Pause,
+            Invincible
         }
 
         /// <summary>

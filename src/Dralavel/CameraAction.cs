@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using HyperCasual.Core;
-using HyperCasual.Runner;
 
 namespace Dralavel {
   /// <summary>

@@ -2,10 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-using HyperCasual.Core;
-using HyperCasual.Runner;
-using HyperCasual.Effects;
-using HyperCasual.StageSelect;
 
 using HyperCasual.Ads;
 

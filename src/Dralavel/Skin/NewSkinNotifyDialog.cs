@@ -1,8 +1,5 @@
 using UnityEngine;
 using Dralavel.Skin;
-using HyperCasual.UI;
-using HyperCasual.Event;
-using HyperCasual.Entity;
 
 namespace Dralavel.Skin
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using HyperCasual.Entity;
-using HyperCasual.UI;
 
 namespace Dralavel.Skin
 {

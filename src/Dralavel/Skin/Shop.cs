@@ -3,8 +3,6 @@ using System.Linq;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using HyperCasual.Entity;
-using HyperCasual.Core;
 
 namespace Dralavel.Skin
 {
@@ -77,6 +75,7 @@ namespace Dralavel.Skin
 			for (int i = 0, n = orderedList.Count; i < n; i++)
 			{
 				var skinItem = itemSapwner.Spawn().GetComponent<SkinItem>();
+				skinItem.name = orderedList[i].UniqueKey;
 				skinItem.Initialize(orderedList[i], shopType);
 				itemList.Add(skinItem);
 			}

@@ -3,9 +3,6 @@ using UnityEngine;
 using UnityEngine.Analytics;
 using System.Linq;
 using HyperCasual.Analytics;
-using HyperCasual.Event;
-using HyperCasual.UI;
-using HyperCasual.Entity;
 
 namespace Dralavel.Skin
 {
@@ -66,6 +63,7 @@ namespace Dralavel.Skin
             }
 
             PanelSwitcher.Instance.ShowEvent(PanelType.NewSkinNotify);
+            NewUnlockedAchievementItem = null;
         }
 
         public SkinItem NewUnlockedAchievementItem

@@ -1,6 +1,4 @@
 using UnityEngine;
-using HyperCasual.UI;
-using HyperCasual.Event;
 
 namespace Dralavel.Skin
 {
@@ -18,6 +16,7 @@ namespace Dralavel.Skin
         {
             tutorial.Deactivate();
             garage.Show();
+            ShopManager.Instance.ShowNewUnlockedItem();
 
             // Sets the flag directly without calling base.Activate, unlike Deactivate, which calls
             // the base.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using HyperCasual.Entity;
 using HyperCasual.Analytics;
-using HyperCasual.Event;
 
 namespace Dralavel.Skin
 {

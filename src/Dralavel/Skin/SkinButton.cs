@@ -1,5 +1,3 @@
-using HyperCasual.Event;
-using HyperCasual.Entity;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -2,11 +2,6 @@ using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.EventSystems;
 using HyperCasual.Analytics;
-using HyperCasual.Music;
-using HyperCasual.UI;
-using HyperCasual.Event;
-using HyperCasual.SaveData;
-using HyperCasual.Entity;
 using HyperCasual.IOUtility;
 using HyperCasual.User;
 

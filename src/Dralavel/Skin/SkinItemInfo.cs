@@ -1,5 +1,4 @@
 using UnityEngine;
-using HyperCasual.Entity;
 
 namespace Dralavel.Skin
 {

@@ -1,5 +1,4 @@
 using System;
-using Gardedor;
 using UnityEngine;
 
 namespace HyperCasual.Consent

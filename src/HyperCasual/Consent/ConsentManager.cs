@@ -151,8 +151,8 @@ namespace HyperCasual.Consent {
         }
 
         void Activate () {
-            if (Ads.AdManager.Exists ()) {
-                ActivateManagers ();
+            if (IsSensitiveRegionForGeisha () && !IsDecided) {
+                ShowDialogForConsentToGeisha (ActivateManagers);
                 return;
             }
             ActivateManagers ();
@@ -209,7 +209,8 @@ namespace HyperCasual.Consent {
         }
 
         /// <summary>
-        /// With no ad manager the overlay is closed here and initialization marked done.
+        /// The overlay is closed here and initialization marked done, with or without an ad
+        /// manager.
         /// </summary>
         void ActivateAdManager (bool isConsentedToGeisha) {
             if (!Ads.AdManager.Exists ()) {
@@ -218,6 +219,7 @@ namespace HyperCasual.Consent {
             }
             AdmobConsentChecker.Instance.SetAdConsent (isConsentedToGeisha);
             Ads.AdManager.Instance.InitAdMediation ();
+            HideAll ();
         }
 
         void ActivateRemoteConfigManager (bool isConsentedToGeisha) {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using Utility;
+using Dralavel;
 using Debug = UnityEngine.Debug;
 
 namespace HyperCasual.Notification

@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        static readonly List<Object> assets = new List<Object>();
         static List<MonoBehaviour> sceneBuild;
         static int assetDepth;
         static string pendingScene;
@@ -71,9 +72,16 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in GameObjects.Where(g => g.transform.parent == null).ToArray()) DestroyNow(go);
+            foreach (var a in assets.Concat(ScriptableObjects))
+            {
+                a.destroyed = true;
+                if (a is GameObject g) foreach (var c in g.components) c.destroyed = true;
+            }
+            assets.Clear();
             GameObjects.Clear(); behaviours.Clear(); Coroutines.Clear(); destroyQueue.Clear(); invocations.Clear();
             ScriptableObjects.Clear(); scenes.Clear(); pendingScene = null; ActiveSceneName = ""; fixedAccumulator = 0f;
             Resources.Clear();
+            LogReceived = null;
             Time.Reset();
             Input.Reset();
             Physics.Reset();
@@ -81,6 +89,11 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) => GameObjects.Add(go);
+
+        /// <summary>Every live, active scene object, each root followed by its children in hierarchy order.</summary>
+        public static IEnumerable<GameObject> ActiveObjects()
+            => GameObjects.Where(g => g.transform.parent == null).ToArray().SelectMany(r => r.SelfAndDescendants()).Where(g => g.activeInHierarchy);
+        internal static void RegisterAsset(Object asset) => assets.Add(asset);
 
         /// <summary>Brings a hierarchy built outside the world (an Instantiate copy) into it, waking what is active.</summary>
         internal static void Adopt(GameObject root)
@@ -328,6 +341,7 @@ namespace UnityEngine
         internal static void OnScriptableObjectCreated(ScriptableObject so)
         {
             if (!BuildingAssets) ScriptableObjects.Add(so);
+            else assets.Add(so);
             InitSerializedFields(so);
             Send(so, "Awake");
             Send(so, "OnEnable");

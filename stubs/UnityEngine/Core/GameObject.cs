@@ -23,6 +23,7 @@ namespace UnityEngine
             trans = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             Attach(trans);
             if (sceneKind != SceneKind.Asset) Engine.Register(this);
+            else Engine.RegisterAsset(this);
             wasActive = activeInHierarchy;
             foreach (var t in components.Where(t => t != typeof(Transform) && t != typeof(RectTransform))) AddComponent(t);
         }

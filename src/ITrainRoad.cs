@@ -1,0 +1,6 @@
+/// <summary>
+/// A crossing whose alarm sends a train.
+/// </summary>
+public interface ITrainRoad {
+    void SpawnTrain();
+}

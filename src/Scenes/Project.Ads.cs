@@ -1,0 +1,34 @@
+using HyperCasual.Ads;
+using UnityEngine;
+
+namespace Scenes
+{
+    public static partial class Project
+    {
+        /// <summary>
+        /// The AdManager asset, registered where SettingsObject looks for it, holding the Oppo
+        /// mediation for Android; the Oppo SDK keeps its ad unit ids on its Java side.
+        /// </summary>
+        static partial void BuildAds()
+        {
+            var adManager = Kit.Asset<AdManager>("AdManager", asset => asset.Set("oppoAdMediations", new[]
+            {
+                new OppoAdMediation { Type = AdMediationType.Oppo, Platform = RuntimePlatform.Android },
+            }));
+            Resources.Register(nameof(AdManager), adManager);
+        }
+
+        /// <summary>
+        /// The "OppoAdManager" object the Oppo SDK answers to. OppoAdAndroid's static constructor
+        /// makes it once per process, so a reset engine (a fresh run in tests) gets it made again.
+        /// </summary>
+        static void MakeOppoAdManagerObject()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(OppoAdAndroid).TypeHandle);
+            if (OppoAdManager.Instance == null)
+            {
+                new GameObject(nameof(OppoAdManager), typeof(OppoAdManager));
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Which stage table a StageTable is: A or B.
+/// </summary>
+public enum StageType {
+    A,
+    B
+}

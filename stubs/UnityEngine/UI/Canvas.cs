@@ -1,0 +1,161 @@
+// Stand-in for UnityEngine.Canvas, CanvasGroup, RenderMode, RectTransformUtility and UnityEngine.UI.CanvasScaler, GraphicRaycaster.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+    public sealed class Canvas : Behaviour
+    {
+        [SerializeField] RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
+        [SerializeField] int m_SortingOrder;
+        [SerializeField] bool m_OverrideSorting;
+        [SerializeField] Camera m_Camera;
+        [SerializeField] float m_ScaleFactor = 1f;
+
+        public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
+        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
+        public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
+        public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
+        public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = value; }
+
+        /// <summary>True when no canvas is above this one in the hierarchy.</summary>
+        public bool isRootCanvas
+        {
+            get
+            {
+                for (var t = transform.parent; t != null; t = t.parent)
+                    if (t.GetComponent<Canvas>() != null) return false;
+                return true;
+            }
+        }
+        public Canvas rootCanvas
+        {
+            get
+            {
+                var root = this;
+                for (var t = transform.parent; t != null; t = t.parent)
+                {
+                    var c = t.GetComponent<Canvas>();
+                    if (c != null) root = c;
+                }
+                return root;
+            }
+        }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] float m_Alpha = 1f;
+        [SerializeField] bool m_Interactable = true;
+        [SerializeField] bool m_BlocksRaycasts = true;
+        [SerializeField] bool m_IgnoreParentGroups;
+
+        public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
+        public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
+
+        /// <summary>Whether the enabled groups up from t let raycasts through (as Graphic.Raycast checks).</summary>
+        internal static bool AllowsRaycast(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                foreach (var g in t.GetComponents<CanvasGroup>())
+                {
+                    if (!g.enabled) continue;
+                    if (!g.blocksRaycasts) return false;
+                    if (g.ignoreParentGroups) return true;
+                }
+                var canvas = t.GetComponent<Canvas>();
+                if (canvas != null && canvas.overrideSorting) return true;
+            }
+            return true;
+        }
+
+        /// <summary>Whether the groups up from t allow interaction (as Selectable checks).</summary>
+        internal static bool AllowsInteraction(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                bool stop = false;
+                foreach (var g in t.GetComponents<CanvasGroup>())
+                {
+                    if (g.enabled && !g.interactable) return false;
+                    if (g.ignoreParentGroups) stop = true;
+                }
+                if (stop) return true;
+            }
+            return true;
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+        /// <summary>A world point in screen pixels through cam; with no camera (an overlay canvas) world x and y are the screen point.</summary>
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+            => cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
+    }
+
+    /// <summary>Screen-point maths for overlay canvases, where a RectTransform's world x and y are screen pixels.
+    /// Solved on the rect's corners, so a rect scaled to nothing holds no point.</summary>
+    internal static class UiGeometry
+    {
+        internal static bool Contains(RectTransform rect, Vector2 screenPoint)
+            => ToLocal(rect, screenPoint, out var local) && rect.rect.Contains(local);
+
+        /// <summary>A screen point as a local point of the rect; false when the rect has no area on screen.</summary>
+        internal static bool ToLocal(RectTransform rect, Vector2 screenPoint, out Vector2 localPoint)
+        {
+            localPoint = Vector2.zero;
+            var c = new Vector3[4];
+            rect.GetWorldCorners(c);
+            Vector2 o = c[0], e1 = (Vector2)c[3] - o, e2 = (Vector2)c[1] - o, d = screenPoint - o;
+            float det = e1.x * e2.y - e1.y * e2.x;
+            if (Mathf.Abs(det) < 1e-6f) return false;
+            float u = (d.x * e2.y - d.y * e2.x) / det, v = (e1.x * d.y - e1.y * d.x) / det;
+            var r = rect.rect;
+            localPoint = new Vector2(r.xMin + u * r.width, r.yMin + v * r.height);
+            return true;
+        }
+
+        internal static Vector2 Centre(RectTransform rect)
+        {
+            var c = new Vector3[4];
+            rect.GetWorldCorners(c);
+            return ((Vector2)c[0] + (Vector2)c[2]) / 2f;
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(Canvas))]
+    public class CanvasScaler : UIBehaviour
+    {
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
+
+        [SerializeField] ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
+        [SerializeField] float m_ReferencePixelsPerUnit = 100f;
+        [SerializeField] float m_ScaleFactor = 1f;
+        [SerializeField] Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
+        [SerializeField] ScreenMatchMode m_ScreenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
+        [SerializeField] float m_MatchWidthOrHeight;
+
+        public ScaleMode uiScaleMode { get => m_UiScaleMode; set => m_UiScaleMode = value; }
+        public float referencePixelsPerUnit { get => m_ReferencePixelsPerUnit; set => m_ReferencePixelsPerUnit = value; }
+        public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = Mathf.Max(0.01f, value); }
+        public Vector2 referenceResolution { get => m_ReferenceResolution; set => m_ReferenceResolution = value; }
+        public ScreenMatchMode screenMatchMode { get => m_ScreenMatchMode; set => m_ScreenMatchMode = value; }
+        public float matchWidthOrHeight { get => m_MatchWidthOrHeight; set => m_MatchWidthOrHeight = value; }
+    }
+
+    /// <summary>Marks a canvas as taking taps; the stand-in's EventSystem raycasts every live canvas.</summary>
+    [RequireComponent(typeof(Canvas))]
+    public class GraphicRaycaster : BaseRaycaster
+    {
+        [SerializeField] bool m_IgnoreReversedGraphics = true;
+        public bool ignoreReversedGraphics { get => m_IgnoreReversedGraphics; set => m_IgnoreReversedGraphics = value; }
+    }
+}

@@ -33,7 +33,7 @@ namespace Host
             Application.persistentDataPath = device.DataPath;
             Debug.isDebugBuild = device.DebugBuild;
             if (device.Seed.HasValue) UnityEngine.Random.InitState(device.Seed.Value);
-            if (device.Region != null) PreciseLocale.Region = device.Region;
+            PreciseLocale.Region = device.Region;
             Scenes.GameStart.Boot();
             Engine.Step();
         }

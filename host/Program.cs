@@ -53,7 +53,7 @@ namespace Host
         public string DataPath = Path.Combine(Environment.CurrentDirectory, "data");
         public int? Seed;
         public bool DebugBuild;
-        public string Region;
+        public string Region = "CN";
         public int Width = 1080;
         public int Height = 1920;
     }

@@ -191,7 +191,7 @@ public abstract class BaseFloor : MapObject
         {
             targetPos = NextFloor.MyWorldPos;
         }
-        float diff = (targetPos - -Forward * roadWidth * 0.5f - playerTrans.position).magnitude;
+        float diff = (targetPos - Forward * roadWidth * 0.5f - playerTrans.position).magnitude;
         // Never reached while the distance shrinks or holds. prevDiff only goes down until Init
         // resets it.
         if (diff < prevDiff)

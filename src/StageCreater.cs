@@ -105,6 +105,11 @@ public class StageCreater : MonoBehaviour {
         return floor;
     }
 
+    // Once the goal is laid no more floors are created, so the floors passed are released here.
+    private void LateUpdate() {
+        ReleasePassedFloor();
+    }
+
     /// <summary>
     /// A floor goes back to the pool once behindFloorCount floors after it have been passed.
     /// </summary>

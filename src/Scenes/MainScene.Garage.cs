@@ -166,7 +166,8 @@ namespace Scenes
             var tab = GarageImage<ShopTab>(type + "Tab", shopObject, Centre, tabPosition, new Vector2(360, 80), Color.white);
             GarageText<TextParts>(type + "TabText", tab.transform, Centre, Vector2.zero, string.Empty);
             var collected = GarageText<TextParts>(type + "CollectedText", shopObject, Centre, new Vector2(tabPosition.x, 110), string.Empty);
-            Kit.Ui(type + "Items", shopObject, Centre, Centre, new Vector2(0, -40), new Vector2(1000, 300), typeof(Spawner))
+            // The items are on the tab's page, so a hidden tab's items cannot be tapped.
+            Kit.Ui(type + "Items", background.transform, Centre, Centre, Vector2.zero, new Vector2(1000, 300), typeof(Spawner))
                 .GetComponent<Spawner>().Set("prefab", Project.SkinItemPrefab);
 
             var shop = shopObject.gameObject.AddComponent<SkinShop>();

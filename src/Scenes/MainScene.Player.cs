@@ -5,8 +5,10 @@ namespace Scenes
 {
     public static partial class MainScene
     {
-        /// <summary>Where the car waits, on the stage's first floor, where the camera sits from it, and its tilt.</summary>
-        static readonly Vector3 StartPos = Vector3.back * Project.RoadWidth * 3f;
+        /// <summary>
+        /// Where the camera sits from the car, and its tilt. The car is built at the origin, as the
+        /// camera's offset is its starting position (DiffSync adds it to the target's).
+        /// </summary>
         static readonly Vector3 CameraOffset = new Vector3(0f, 12f, -8f);
         const float CameraPitch = 50f;
 
@@ -21,7 +23,7 @@ namespace Scenes
         {
             var go = Kit.Make("Main Camera", null, typeof(Camera), typeof(AudioListener), typeof(CameraAction), typeof(CameraProvider), typeof(TargetTrackingCamera));
             go.tag = "MainCamera";
-            go.transform.position = StartPos + CameraOffset;
+            go.transform.position = CameraOffset;
             go.transform.rotation = Quaternion.Euler(CameraPitch, 0f, 0f);
             go.GetComponent<Camera>().fieldOfView = 45f;
 
@@ -35,7 +37,7 @@ namespace Scenes
         }
 
         /// <summary>
-        /// The player at the start of the first floor (the mover puts it there once the stage is laid):
+        /// The player at the origin (the mover puts it on the first floor once the stage is laid):
         /// the provider and its parts on the root, which carries the kinematic body; then the model
         /// (the car's collider, where the skin is built), the near-miss area, the front light, the
         /// tail light, the brake and power traces, the smokes and the effects. The model comes first,
@@ -50,7 +52,6 @@ namespace Scenes
             body.isKinematic = true;
             body.useGravity = false;
             var root = go.transform;
-            root.position = StartPos;
             var provider = go.GetComponent<PlayerProvider>();
 
             var model = Kit.Make("Model", root, typeof(BoxCollider));

@@ -70,7 +70,6 @@ namespace Scenes
         {
             var parent = panel.transform;
             Text<CurrentCoinText>("CoinText", parent, TopLeft, new Vector2(180, -80), string.Empty);
-            Text<CurrentProgressText>("ProgressText", parent, Top, new Vector2(0, -400), string.Empty);
 
             var gauge = Kit.Ui("LevelGauge", parent, Top, Top, new Vector2(0, -160), new Vector2(600, 40), typeof(LevelGauge)).GetComponent<LevelGauge>();
             gauge.GetComponent<Image>().color = Color.clear;
@@ -154,6 +153,7 @@ namespace Scenes
         {
             var parent = panel.transform;
             var system = panel.GetComponent<ContinueSystem>();
+            Text<CurrentProgressText>("ProgressText", parent, Top, new Vector2(0, -300), string.Empty);
             Image<ReviveGauge>("ReviveGauge", parent, Centre, new Vector2(0, 200), new Vector2(300, 300), Color.green);
             Button<ButtonParts>("ReviveButton", parent, Centre, new Vector2(0, -100), "continue.revive", system.DoContinue);
             Button<ButtonParts>("CancelButton", parent, Centre, new Vector2(0, -300), "continue.continue", system.DoCancel);
@@ -166,9 +166,12 @@ namespace Scenes
             Text<LevelClearPhrase>("LevelClearPhrase", parent, Centre, new Vector2(0, 300), string.Empty);
             Button<ButtonParts>("NextLevelButton", parent, Centre, new Vector2(0, -300), "play.nextlevel", () =>
             {
-                // The level-clear interstitial first, then the next level, whether or not an ad played.
+                // The level-clear interstitial first, then the run's coins and score are kept and
+                // the next level loads, whether or not an ad played.
                 UnityAction next = () =>
                 {
+                    MoneyManager.Instance.SaveEarnMoney();
+                    ScoreManager.Instance.SaveCurrentScore();
                     LevelManager.Instance.Increase();
                     ((ThisGameManager)GameManager.Instance).TransNextLevel();
                 };

@@ -17,18 +17,5 @@ namespace Scenes
             }));
             Resources.Register(nameof(AdManager), adManager);
         }
-
-        /// <summary>
-        /// The "OppoAdManager" object the Oppo SDK answers to. OppoAdAndroid's static constructor
-        /// makes it once per process, so a reset engine (a fresh run in tests) gets it made again.
-        /// </summary>
-        static void MakeOppoAdManagerObject()
-        {
-            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(OppoAdAndroid).TypeHandle);
-            if (OppoAdManager.Instance == null)
-            {
-                new GameObject(nameof(OppoAdManager), typeof(OppoAdManager));
-            }
-        }
     }
 }

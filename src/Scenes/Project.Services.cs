@@ -43,7 +43,6 @@ namespace Scenes
         /// </summary>
         static partial void InitServices()
         {
-            MakeOppoAdManagerObject();
             RemoteConfigManager.Instance.Init();
             ConsentManager.Instance.Init();
             PurchaseManager.Instance.Init();

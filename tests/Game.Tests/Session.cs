@@ -21,6 +21,9 @@ namespace Game.Tests
             setup?.Invoke(Device);
             commands = new Commands(output);
             commands.Start(Device);
+            // OppoAdAndroid's static constructor makes the "OppoAdManager" object once per process; a reset engine needs it again.
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(OppoAdAndroid).TypeHandle);
+            if (OppoAdManager.Instance == null) new GameObject(nameof(OppoAdManager), typeof(OppoAdManager));
         }
 
         public string Log => output.ToString();

@@ -75,7 +75,6 @@ namespace Dralavel.Skin
 			for (int i = 0, n = orderedList.Count; i < n; i++)
 			{
 				var skinItem = itemSapwner.Spawn().GetComponent<SkinItem>();
-				skinItem.name = orderedList[i].UniqueKey;
 				skinItem.Initialize(orderedList[i], shopType);
 				itemList.Add(skinItem);
 			}

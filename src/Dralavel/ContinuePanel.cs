@@ -67,6 +67,7 @@ namespace Dralavel {
 
     void OnTimeOut() {
       reviveGauge.Deactivate();
+      OnCancel();
     }
 
     void OnCancel() {

@@ -18,7 +18,7 @@ namespace JavaSide
             {
                 if (instance == null || !Engine.GameObjects.Contains(instance.gameObject))
                 {
-                    var go = new GameObject("[Java side]") { hideFlags = HideFlags.HideAndDontSave };
+                    var go = new GameObject("[Java side]");
                     DontDestroyOnLoad(go);
                     instance = go.AddComponent<JavaSideRunner>();
                     messages.Clear();

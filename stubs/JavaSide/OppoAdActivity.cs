@@ -20,10 +20,6 @@ namespace JavaSide
         static JavaSideRunner world;
         static bool interstitialReady, interstitialLoading, videoReady, videoLoading;
 
-        /// <summary>Whether an ad of each kind is loaded and waiting to be shown.</summary>
-        public static bool IsInterstitialReady { get { Sync(); return interstitialReady; } }
-        public static bool IsRewardVideoReady { get { Sync(); return videoReady; } }
-
         // A reset engine is a fresh app run: nothing loaded, nothing loading.
         static void Sync()
         {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum AccountType { ANONYMOUS = 0, REGISTERED = 1, SINA_WEIBO = 2, QQ = 3, QQ_WEIBO = 4, ND91 = 5, WEIXIN = 6, TYPE1 = 11 }
+public enum AccountType { ANONYMOUS = 0 }
 
 public static class TalkingDataGA
 {

@@ -14,9 +14,6 @@ namespace UTNotifications
             public string Title { get; internal set; }
             public string Text { get; internal set; }
             public int Id { get; internal set; }
-            public IDictionary<string, string> UserData { get; internal set; }
-            public string NotificationProfile { get; internal set; }
-            public int BadgeNumber { get; internal set; }
         }
 
         static Manager instance;
@@ -61,8 +58,7 @@ namespace UTNotifications
             scheduled.RemoveAll(n => n.Id == id);
             scheduled.Add(new ScheduledNotification
             {
-                TriggerDateTime = triggerDateTime, Title = title, Text = text, Id = id,
-                UserData = userData, NotificationProfile = notificationProfile, BadgeNumber = badgeNumber
+                TriggerDateTime = triggerDateTime, Title = title, Text = text, Id = id
             });
             Debug.Log($"UTNotifications: scheduled {id} at {triggerDateTime:yyyy-MM-dd HH:mm:ss}: \"{title}\" \"{text}\" badge {badgeNumber}");
         }

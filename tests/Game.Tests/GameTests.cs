@@ -83,6 +83,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WhenTheReviveCountRunsOutTheStageRestarts()
+        {
+            var game = new Session();
+            game.Run("wait 1", "press", "wait 1.2", "release", "wait 3");
+            Assert.Contains("panels: Game, Continue", game.Screen());
+
+            game.Run("wait 6");
+            Assert.Contains("panels: Game, Title", game.Screen());
+            Assert.Contains("player: Ignore", game.Screen());
+        }
+
+        [Fact]
+        public void ABeatenBestScoreIsSavedAndShownOnTheTitle()
+        {
+            var game = new Session();
+            game.Run("wait 1", "press", "wait 8", "release", "wait 1", "click NextLevelButton", "wait 2");
+            var score = ScoreManager.Instance.CurrentScore;
+            Assert.True(score > 0);
+            Assert.Equal(string.Format("{0}0", LanguageTranslater.Loc("title.best")), TextOf("BestScore(Clone)").text);
+
+            // Stopped on level 2's first road, the car is hit; the stage restarts from the continue panel.
+            game.Run("press", "wait 0.8", "release", "wait 4", "click CancelButton", "wait 2");
+            Assert.Contains($"best: {score}", game.Screen());
+            Assert.Equal(LanguageTranslater.Loc("title.best") + score, TextOf("BestScore(Clone)").text);
+        }
+
+        [Fact]
         public void TheSoundAndVibrationTogglesAreSavedAndReadBackAfterARestart()
         {
             var game = new Session();

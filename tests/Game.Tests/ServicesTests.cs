@@ -78,6 +78,25 @@ namespace Game.Tests
             Assert.False(button.activeSelf);
         }
 
+        [Serializable]
+        class OwnedProducts
+        {
+            public List<string> PurchasedProducts = new List<string>();
+        }
+
+        [Fact]
+        public void PurchasesKeepTheProductsOwnedOnThisDevice()
+        {
+            var game = new Session();
+            Assert.False(PurchaseManager.Instance.HasProduct("remove_ads"));
+            HyperCasual.IOUtility.PlayerPrefs.SaveEncryptedObject("PurchaseDataKey", new OwnedProducts { PurchasedProducts = { "remove_ads" } });
+
+            game.Restart();
+            Assert.True(PurchaseManager.Instance.HasProduct("remove_ads"));
+            Assert.True(PurchaseManager.Instance.HasAnyOfProduct(new[] { "coins", "remove_ads" }));
+            Assert.False(PurchaseManager.Instance.HasProduct("coins"));
+        }
+
         [Fact]
         public void InADebugBuildSuspendingSchedulesReengagementAndResumingCancelsIt()
         {

@@ -98,6 +98,49 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAutoOverwriteStoreKeepsOnlyTheBetterValue()
+        {
+            using var world = new World();
+            var best = new AutoOverwriteValueStore(new KeyValueStoreRepository(Storage(world)).Get("best"));
+            best.RegisterChecker("time", OverwriteCheckers.FloatLess);
+
+            Assert.True(best.Set("score", 10));
+            Assert.False(best.Set("score", 7));
+            Assert.True(best.Set("score", 12));
+            Assert.True(best.Set("time", 30f));
+            Assert.False(best.Set("time", 31f));
+            Assert.True(best.Set("time", 25f));
+
+            var reloaded = new AutoOverwriteValueStore(new KeyValueStoreRepository(Storage(world)).Get("best"));
+            Assert.Equal(12, reloaded.Get<int>("score"));
+            Assert.Equal(25f, reloaded.Get<float>("time"));
+        }
+
+        [System.Serializable]
+        public class Settings : StorageableObject
+        {
+            public int volume;
+        }
+
+        [System.Serializable]
+        public class Progress : StorageableObject
+        {
+            public int volume;
+        }
+
+        [Fact]
+        public void EachKindOfStorageableObjectKeepsItsOwnFile()
+        {
+            using var world = new World();
+            new Settings { volume = 3 }.Save();
+            new Progress { volume = 9 }.Save();
+
+            var settings = new Settings();
+            settings.Load();
+            Assert.Equal(3, settings.volume);
+        }
+
+        [Fact]
         public void EncryptedPlayerPrefsHideValuesAndFallBackToDefaults()
         {
             using var world = new World();

@@ -12,12 +12,12 @@ namespace HyperCasual.Storages
     {        
         public void Save()
         {
-            ObjectStorage.Default.Save(this);
+            ObjectStorage.Default.Save(GetType().FullName, this);
         }
 
         public void Load()
         {
-            ObjectStorage.Default.Overwrite(this);
+            ObjectStorage.Default.Overwrite(GetType().FullName, this);
         }
     }
 }

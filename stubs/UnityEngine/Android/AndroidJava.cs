@@ -13,13 +13,6 @@ namespace UnityEngine
         // The Java-side stand-in that answers: an object (instance members) or a Type (static members).
         readonly object side;
 
-        public AndroidJavaObject(string className, params object[] args)
-        {
-            this.className = className;
-            side = JavaRegistry.Find(className);
-            if (side == null) JavaRegistry.Log($"new {className}({JavaRegistry.Show(args)})");
-        }
-
         internal AndroidJavaObject(string className, object side)
         {
             this.className = className;
@@ -27,13 +20,7 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) => JavaRegistry.Invoke<object>(className, side, methodName, args);
-        public T Call<T>(string methodName, params object[] args) => JavaRegistry.Invoke<T>(className, side, methodName, args);
-        public void CallStatic(string methodName, params object[] args) => JavaRegistry.Invoke<object>(className, side, methodName, args);
-        public T CallStatic<T>(string methodName, params object[] args) => JavaRegistry.Invoke<T>(className, side, methodName, args);
-        public T Get<T>(string fieldName) => JavaRegistry.GetField<T>(className, side, fieldName);
-        public void Set<T>(string fieldName, T val) => JavaRegistry.SetField(className, side, fieldName, val);
         public T GetStatic<T>(string fieldName) => JavaRegistry.GetField<T>(className, side, fieldName);
-        public void SetStatic<T>(string fieldName, T val) => JavaRegistry.SetField(className, side, fieldName, val);
 
         public void Dispose() { }
     }
@@ -131,24 +118,6 @@ namespace UnityEngine
             }
             Log($"{className}.{fieldName}");
             return default;
-        }
-
-        internal static void SetField<T>(string className, object side, string fieldName, T value)
-        {
-            try
-            {
-                var type = side == null ? null : TypeOf(side);
-                var field = type?.GetField(fieldName, Flags(side));
-                if (field != null && !field.IsInitOnly) { field.SetValue(Target(side), Convert(value, field.FieldType)); return; }
-                var property = type?.GetProperty(fieldName, Flags(side));
-                if (property != null && property.CanWrite) { property.SetValue(Target(side), Convert(value, property.PropertyType)); return; }
-            }
-            catch (Exception e) when (e is InvalidCastException || e is FormatException || e is OverflowException || e is TargetInvocationException)
-            {
-                Debug.LogException(e);
-                return;
-            }
-            Log($"{className}.{fieldName} = {Show(new object[] { value })}");
         }
 
         static bool Fits(ParameterInfo[] ps, object[] args)

@@ -18,7 +18,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
-        static readonly List<Invocation> invocations = new List<Invocation>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<Object> assets = new List<Object>();
@@ -47,7 +46,6 @@ namespace UnityEngine
         }
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
-        public static IEnumerable<string> SceneNames => scenes.Keys;
 
         /// <summary>Unloads every scene object not kept by DontDestroyOnLoad and builds the named scene.</summary>
         public static void LoadSceneNow(string name)
@@ -78,7 +76,7 @@ namespace UnityEngine
                 if (a is GameObject g) foreach (var c in g.components) c.destroyed = true;
             }
             assets.Clear();
-            GameObjects.Clear(); behaviours.Clear(); Coroutines.Clear(); destroyQueue.Clear(); invocations.Clear();
+            GameObjects.Clear(); behaviours.Clear(); Coroutines.Clear(); destroyQueue.Clear();
             ScriptableObjects.Clear(); scenes.Clear(); pendingScene = null; ActiveSceneName = ""; fixedAccumulator = 0f;
             Resources.Clear();
             LogReceived = null;
@@ -243,7 +241,6 @@ namespace UnityEngine
             EventSystems.EventSystem.Process();
             StartPhase();
             Each("Update");
-            RunInvocations();
             RunCoroutines(Phase.Update);
             Each("LateUpdate");
             RunCoroutines(Phase.EndOfFrame);
@@ -322,7 +319,6 @@ namespace UnityEngine
                 foreach (var co in mb.coroutines.ToArray()) co.Finish();
                 if (mb.awoken) Call(mb, "OnDestroy");
                 behaviours.Remove(mb);
-                invocations.RemoveAll(i => i.target == mb);
             }
             if (c is Collider col) Physics.OnDeactivated(col.gameObject);
             c.destroyed = true;
@@ -347,21 +343,6 @@ namespace UnityEngine
             Send(so, "OnEnable");
         }
         internal static void Keep(ScriptableObject so) { if (!ScriptableObjects.Contains(so)) ScriptableObjects.Add(so); }
-
-        class Invocation { public MonoBehaviour target; public string method; public float at, repeat; }
-
-        internal static void Invoke(MonoBehaviour mb, string method, float delay, float repeat)
-            => invocations.Add(new Invocation { target = mb, method = method, at = Time.time + delay, repeat = repeat });
-        internal static void CancelInvoke(MonoBehaviour mb, string method) => invocations.RemoveAll(i => i.target == mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invocations.Any(i => i.target == mb && i.method == method);
-        static void RunInvocations()
-        {
-            foreach (var i in invocations.Where(i => i.at <= Time.time).ToArray())
-            {
-                if (i.repeat > 0f) i.at += i.repeat; else invocations.Remove(i);
-                if (Live(i.target)) Send(i.target, i.method);
-            }
-        }
 
         /// <summary>Unity's serializer never leaves a serialized string, list, array or serializable class null.</summary>
         internal static void InitSerializedFields(object target, int depth = 0)

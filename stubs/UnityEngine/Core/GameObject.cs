@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -34,13 +33,10 @@ namespace UnityEngine
             components.Add(c);
         }
 
-        public GameObject gameObject => this;
         public Transform transform => trans;
         internal void ReplaceTransform(Transform t) { components[components.IndexOf(trans)] = t; t.gameObject = this; trans = t; }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
-        public Scene scene => SceneManager.SceneOf(this);
         public bool CompareTag(string tag) => this.tag == tag;
 
         public bool activeSelf => active;
@@ -60,7 +56,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (var t in new[] { req.m_Type0, req.m_Type1 })
                     if (t != null && GetComponent(t) == null) AddComponent(t);
             if (type == typeof(RectTransform) || type == typeof(Transform))
             {
@@ -76,11 +72,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
         internal IEnumerable<GameObject> SelfAndDescendants()
         {
@@ -91,7 +84,6 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type) => GetComponentsInChildren(type, false).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
@@ -105,19 +97,7 @@ namespace UnityEngine
                 foreach (var d in Visible(child.gameObject, includeInactive)) yield return d;
         }
 
-        public T GetComponentInParent<T>() => GetComponentsInParent<T>(false).FirstOrDefault();
-        public T GetComponentInParent<T>(bool includeInactive) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            for (var t = trans; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -125,10 +105,6 @@ namespace UnityEngine
                 received |= Engine.Send(mb, methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError($"SendMessage {methodName} has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var g in SelfAndDescendants().Where(g => g.activeInHierarchy).ToArray()) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public static GameObject Find(string name)
@@ -146,7 +122,6 @@ namespace UnityEngine
             return Engine.GameObjects.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
         }
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag)
             => Engine.GameObjects.Where(g => !g.destroyed && g.tag == tag && g.activeInHierarchy).ToArray();
     }

@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
     public class Object
     {
         static int nextId;
@@ -15,7 +13,6 @@ namespace UnityEngine
         [NonSerialized] string objectName = "";
 
         public virtual string name { get => objectName; set => objectName = value ?? ""; }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => instanceId;
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -30,10 +27,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
             => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => (T)Cloner.Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-            => (T)Cloner.Clone(original, parent, true, position, rotation);
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, true, null, null);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -42,7 +35,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Engine.QueueDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -66,6 +58,6 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { RequireReceiver }
     internal enum SceneKind { Scene, DontDestroyOnLoad, Asset }
 }

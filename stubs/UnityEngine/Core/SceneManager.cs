@@ -4,15 +4,10 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         internal string sceneName;
         public string name => sceneName;
-        public bool IsValid() => !string.IsNullOrEmpty(sceneName);
-        public bool isLoaded => IsValid();
-        public int buildIndex => Engine.SceneNames.ToList().IndexOf(sceneName);
         public GameObject[] GetRootGameObjects()
         {
             var n = sceneName;
@@ -29,19 +24,8 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { sceneName = Engine.ActiveSceneName };
         internal static Scene SceneOf(GameObject go)
             => new Scene { sceneName = go.transform.root.gameObject.sceneKind == SceneKind.DontDestroyOnLoad ? "DontDestroyOnLoad" : go.IsAsset ? "" : Engine.ActiveSceneName };
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => Engine.SceneNames.Count();
 
         /// <summary>As in Unity, the load happens at the end of the frame.</summary>
         public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.RequestScene(sceneName);
-        public static void LoadScene(int sceneBuildIndex) => Engine.RequestScene(Engine.SceneNames.ElementAt(sceneBuildIndex));
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            Engine.RequestScene(sceneName);
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.ScriptableObject and Resources (assets the start registers by path).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -37,20 +36,5 @@ namespace UnityEngine
             if (a is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
             return a != null && type.IsInstanceOfType(a) ? a : null;
         }
-        public static T[] LoadAll<T>(string path) where T : Object
-            => assets.Where(p => p.Key == path || p.Key.StartsWith(path.TrimEnd('/') + "/")).Select(p => p.Value).OfType<T>().ToArray();
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            var r = new ResourceRequest { asset = Load<T>(path) };
-            r.Complete();
-            return r;
-        }
-        public static void UnloadAsset(Object asset) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 }

@@ -11,15 +11,11 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : scaledDelta;
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float smoothDeltaTime => scaledDelta;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float fixedTime { get; internal set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame()

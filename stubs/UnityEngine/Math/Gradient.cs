@@ -1,17 +1,10 @@
-// Stand-in for Unity's Gradient, GradientColorKey, GradientAlphaKey and GradientMode.
+// Stand-in for Unity's Gradient, GradientColorKey and GradientAlphaKey.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    public enum GradientMode
-    {
-        Blend = 0,
-        Fixed = 1,
-        PerceptualBlend = 2,
-    }
-
     [Serializable, JsonObject(MemberSerialization.Fields)]
     public struct GradientColorKey
     {
@@ -43,7 +36,6 @@ namespace UnityEngine
     {
         [SerializeField] GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0F), new GradientColorKey(Color.white, 1F) };
         [SerializeField] GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1F, 0F), new GradientAlphaKey(1F, 1F) };
-        [SerializeField] GradientMode m_Mode = GradientMode.Blend;
 
         public GradientColorKey[] colorKeys
         {
@@ -55,12 +47,6 @@ namespace UnityEngine
         {
             get => (GradientAlphaKey[])(m_AlphaKeys ?? new GradientAlphaKey[0]).Clone();
             set => m_AlphaKeys = Sorted(value, k => k.time);
-        }
-
-        public GradientMode mode
-        {
-            get => m_Mode;
-            set => m_Mode = value;
         }
 
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
@@ -86,60 +72,12 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Color Evaluate(float time)
-        {
-            Color c = Color.white;
-            GradientColorKey[] ck = m_ColorKeys;
-            if (ck != null && ck.Length > 0)
-            {
-                Find(ck.Length, i => ck[i].time, time, out int a, out int b, out float t);
-                Color col = Color.LerpUnclamped(ck[a].color, ck[b].color, t);
-                c.r = col.r;
-                c.g = col.g;
-                c.b = col.b;
-            }
-            GradientAlphaKey[] ak = m_AlphaKeys;
-            if (ak != null && ak.Length > 0)
-            {
-                Find(ak.Length, i => ak[i].time, time, out int a, out int b, out float t);
-                c.a = ak[a].alpha + (ak[b].alpha - ak[a].alpha) * t;
-            }
-            return c;
-        }
-
-        // Picks the two keys around time and the blend factor between them (Fixed mode: the key at or after time).
-        void Find(int count, Func<int, float> keyTime, float time, out int a, out int b, out float t)
-        {
-            t = 0F;
-            if (time <= keyTime(0))
-            {
-                a = b = 0;
-                return;
-            }
-            if (time >= keyTime(count - 1))
-            {
-                a = b = count - 1;
-                return;
-            }
-            b = 1;
-            while (b < count - 1 && keyTime(b) < time) b++;
-            a = b - 1;
-            if (m_Mode == GradientMode.Fixed)
-            {
-                a = b;
-                return;
-            }
-            float span = keyTime(b) - keyTime(a);
-            t = span > 0F ? (time - keyTime(a)) / span : 1F;
-        }
-
         public override bool Equals(object o) => Equals(o as Gradient);
 
         public bool Equals(Gradient other)
         {
             if (other is null) return false;
             if (ReferenceEquals(this, other)) return true;
-            if (m_Mode != other.m_Mode) return false;
             GradientColorKey[] ca = colorKeys, cb = other.colorKeys;
             GradientAlphaKey[] aa = alphaKeys, ab = other.alphaKeys;
             if (ca.Length != cb.Length || aa.Length != ab.Length) return false;

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = PI * 2F / 360F;
         public const float Rad2Deg = 1F / Deg2Rad;
         public static readonly float Epsilon = float.Epsilon;
@@ -15,98 +14,26 @@ namespace UnityEngine
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Tan(float f) => (float)Math.Tan(f);
-        public static float Asin(float f) => (float)Math.Asin(f);
-        public static float Acos(float f) => (float)Math.Acos(f);
-        public static float Atan(float f) => (float)Math.Atan(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int value) => Math.Abs(value);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Exp(float power) => (float)Math.Exp(power);
-        public static float Log(float f, float p) => (float)Math.Log(f, p);
-        public static float Log(float f) => (float)Math.Log(f);
-        public static float Log10(float f) => (float)Math.Log10(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
         public static float Floor(float f) => (float)Math.Floor(f);
-        public static float Round(float f) => (float)Math.Round(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static int RoundToInt(float f) => (int)Math.Round(f);
-        public static float Sign(float f) => f >= 0F ? 1F : -1F;
 
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
 
-        public static float Min(params float[] values)
-        {
-            if (values.Length == 0) return 0;
-            float m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-            return m;
-        }
-
-        public static int Min(params int[] values)
-        {
-            if (values.Length == 0) return 0;
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] < m) m = values[i];
-            return m;
-        }
-
-        public static float Max(params float[] values)
-        {
-            if (values.Length == 0) return 0;
-            float m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-            return m;
-        }
-
-        public static int Max(params int[] values)
-        {
-            if (values.Length == 0) return 0;
-            int m = values[0];
-            for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-            return m;
-        }
-
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => value < 0F ? 0F : value > 1F ? 1F : value;
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-
-        public static float LerpAngle(float a, float b, float t)
-        {
-            float delta = Repeat(b - a, 360);
-            if (delta > 180) delta -= 360;
-            return a + delta * Clamp01(t);
-        }
-
-        public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0F;
-
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta) return target;
-            return current + Sign(target - current) * maxDelta;
-        }
-
-        public static float MoveTowardsAngle(float current, float target, float maxDelta)
-        {
-            float deltaAngle = DeltaAngle(current, target);
-            if (-maxDelta < deltaAngle && deltaAngle < maxDelta) return target;
-            return MoveTowards(current, current + deltaAngle, maxDelta);
-        }
-
-        public static float DeltaAngle(float current, float target)
-        {
-            float delta = Repeat(target - current, 360F);
-            if (delta > 180F) delta -= 360F;
-            return delta;
-        }
 
         public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0F, length);
 
@@ -116,140 +43,7 @@ namespace UnityEngine
             return length - Math.Abs(t - length);
         }
 
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2F * t * t * t + 3F * t * t;
-            return to * t + from * (1F - t);
-        }
-
-        public static float Gamma(float value, float absmax, float gamma)
-        {
-            bool negative = value < 0F;
-            float absval = Math.Abs(value);
-            if (absval > absmax) return negative ? -absval : absval;
-            float result = Pow(absval / absmax, gamma) * absmax;
-            return negative ? -result : result;
-        }
-
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime) =>
-            SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed) =>
-            SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Max(0.0001F, smoothTime);
-            float omega = 2F / smoothTime;
-            float x = omega * deltaTime;
-            float exp = 1F / (1F + x + 0.48F * x * x + 0.235F * x * x * x);
-            float change = current - target;
-            float originalTo = target;
-            float maxChange = maxSpeed * smoothTime;
-            change = Clamp(change, -maxChange, maxChange);
-            target = current - change;
-            float temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            float output = target + (change + temp) * exp;
-            if (originalTo - current > 0.0F == output > originalTo)
-            {
-                output = originalTo;
-                currentVelocity = (output - originalTo) / deltaTime;
-            }
-            return output;
-        }
-
-        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime) =>
-            SmoothDampAngle(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-
-        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed) =>
-            SmoothDampAngle(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-
-        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            target = current + DeltaAngle(current, target);
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, deltaTime);
-        }
-
         public static bool Approximately(float a, float b) =>
             Math.Abs(b - a) < Math.Max(0.000001f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8);
-
-        public static bool IsPowerOfTwo(int value) => (value & (value - 1)) == 0;
-
-        public static int NextPowerOfTwo(int value)
-        {
-            value -= 1;
-            value |= value >> 16;
-            value |= value >> 8;
-            value |= value >> 4;
-            value |= value >> 2;
-            value |= value >> 1;
-            return value + 1;
-        }
-
-        public static int ClosestPowerOfTwo(int value)
-        {
-            int next = NextPowerOfTwo(value);
-            int prev = next >> 1;
-            return value - prev < next - value ? prev : next;
-        }
-
-        public static float GammaToLinearSpace(float value) =>
-            value <= 0.04045F ? value / 12.92F : (float)Math.Pow((value + 0.055) / 1.055, 2.4);
-
-        public static float LinearToGammaSpace(float value) =>
-            value <= 0.0031308F ? value * 12.92F : (float)(1.055 * Math.Pow(value, 1.0 / 2.4) - 0.055);
-
-        static readonly int[] perm = BuildPermutation();
-
-        static int[] BuildPermutation()
-        {
-            var p = new int[512];
-            for (int i = 0; i < 256; i++) p[i] = i;
-            uint s = 0x9E3779B9;
-            for (int i = 255; i > 0; i--)
-            {
-                s ^= s << 13; s ^= s >> 17; s ^= s << 5;
-                int j = (int)(s % (uint)(i + 1));
-                (p[i], p[j]) = (p[j], p[i]);
-            }
-            for (int i = 0; i < 256; i++) p[256 + i] = p[i];
-            return p;
-        }
-
-        static double Fade(double t) => t * t * t * (t * (t * 6 - 15) + 10);
-
-        static double Grad(int hash, double x, double y)
-        {
-            switch (hash & 7)
-            {
-                case 0: return x + y;
-                case 1: return -x + y;
-                case 2: return x - y;
-                case 3: return -x - y;
-                case 4: return x;
-                case 5: return -x;
-                case 6: return y;
-                default: return -y;
-            }
-        }
-
-        // Classic 2D gradient noise, mapped from about [-1,1] to [0,1].
-        public static float PerlinNoise(float x, float y)
-        {
-            double fx = Math.Floor(x), fy = Math.Floor(y);
-            int xi = (int)((long)fx & 255), yi = (int)((long)fy & 255);
-            double xf = x - fx, yf = y - fy;
-            double u = Fade(xf), v = Fade(yf);
-            int aa = perm[perm[xi] + yi], ab = perm[perm[xi] + yi + 1];
-            int ba = perm[perm[xi + 1] + yi], bb = perm[perm[xi + 1] + yi + 1];
-            double x1 = Lerp(Grad(aa, xf, yf), Grad(ba, xf - 1, yf), u);
-            double x2 = Lerp(Grad(ab, xf, yf - 1), Grad(bb, xf - 1, yf - 1), u);
-            double n = Lerp(x1, x2, v);
-            return Clamp01((float)(n * 0.5 + 0.5));
-        }
-
-        static double Lerp(double a, double b, double t) => a + (b - a) * t;
     }
 }

@@ -13,14 +13,6 @@ namespace UnityEngine
         public float m02, m12, m22, m32;
         public float m03, m13, m23, m33;
 
-        public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-        {
-            m00 = column0.x; m01 = column1.x; m02 = column2.x; m03 = column3.x;
-            m10 = column0.y; m11 = column1.y; m12 = column2.y; m13 = column3.y;
-            m20 = column0.z; m21 = column1.z; m22 = column2.z; m23 = column3.z;
-            m30 = column0.w; m31 = column1.w; m32 = column2.w; m33 = column3.w;
-        }
-
         public float this[int row, int column]
         {
             get => this[row + column * 4];
@@ -77,51 +69,8 @@ namespace UnityEngine
             }
         }
 
-        public static Matrix4x4 zero => new Matrix4x4();
-
-        public static Matrix4x4 identity => new Matrix4x4(new Vector4(1, 0, 0, 0), new Vector4(0, 1, 0, 0), new Vector4(0, 0, 1, 0), new Vector4(0, 0, 0, 1));
-
-        public bool isIdentity => Equals(identity);
-
         public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
         public Vector4 GetRow(int index) => new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
-
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x;
-            this[index, 1] = row.y;
-            this[index, 2] = row.z;
-            this[index, 3] = row.w;
-        }
-
-        public Vector3 GetPosition() => new Vector3(m03, m13, m23);
-
-        public Matrix4x4 transpose => Transpose(this);
-
-        public static Matrix4x4 Transpose(Matrix4x4 m)
-        {
-            var r = new Matrix4x4();
-            for (int row = 0; row < 4; row++)
-                for (int col = 0; col < 4; col++)
-                    r[row, col] = m[col, row];
-            return r;
-        }
-
-        public float determinant => Determinant(this);
-
-        public static float Determinant(Matrix4x4 m)
-        {
-            Cofactors(m, out double[] inv, out double det);
-            return (float)det;
-        }
 
         public Matrix4x4 inverse => Inverse(this);
 
@@ -158,56 +107,6 @@ namespace UnityEngine
             det = m[0] * inv[0] + m[1] * inv[4] + m[2] * inv[8] + m[3] * inv[12];
         }
 
-        public Quaternion rotation
-        {
-            get
-            {
-                Vector3 c0 = new Vector3(m00, m10, m20).normalized, c1 = new Vector3(m01, m11, m21).normalized, c2 = new Vector3(m02, m12, m22).normalized;
-                if (Vector3.Dot(Vector3.Cross(c0, c1), c2) < 0) c0 = -c0;
-                return Quaternion.FromBasis(c0, c1, c2);
-            }
-        }
-
-        public Vector3 lossyScale
-        {
-            get
-            {
-                var s = new Vector3(new Vector3(m00, m10, m20).magnitude, new Vector3(m01, m11, m21).magnitude, new Vector3(m02, m12, m22).magnitude);
-                if (Determinant3x3() < 0) s.x = -s.x;
-                return s;
-            }
-        }
-
-        float Determinant3x3() => m00 * (m11 * m22 - m12 * m21) - m01 * (m10 * m22 - m12 * m20) + m02 * (m10 * m21 - m11 * m20);
-
-        public bool ValidTRS()
-        {
-            Vector3 c0 = new Vector3(m00, m10, m20), c1 = new Vector3(m01, m11, m21), c2 = new Vector3(m02, m12, m22);
-            const float e = 1e-4F;
-            return m30 == 0 && m31 == 0 && m32 == 0 && m33 == 1 && Math.Abs(Vector3.Dot(c0, c1)) < e && Math.Abs(Vector3.Dot(c0, c2)) < e
-                && Math.Abs(Vector3.Dot(c1, c2)) < e && Math.Abs(Determinant3x3()) > 0;
-        }
-
-        public static Matrix4x4 Translate(Vector3 vector)
-        {
-            Matrix4x4 m = identity;
-            m.m03 = vector.x;
-            m.m13 = vector.y;
-            m.m23 = vector.z;
-            return m;
-        }
-
-        public static Matrix4x4 Scale(Vector3 vector)
-        {
-            Matrix4x4 m = identity;
-            m.m00 = vector.x;
-            m.m11 = vector.y;
-            m.m22 = vector.z;
-            return m;
-        }
-
-        public static Matrix4x4 Rotate(Quaternion q) => TRS(Vector3.zero, q, Vector3.one);
-
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
             float x = q.x * 2F, y = q.y * 2F, z = q.z * 2F;
@@ -222,53 +121,10 @@ namespace UnityEngine
             return m;
         }
 
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) => this = TRS(pos, q, s);
-
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float cotangent = 1.0f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f);
-            float deltaZ = zNear - zFar;
-            var m = new Matrix4x4();
-            m.m00 = cotangent / aspect;
-            m.m11 = cotangent;
-            m.m22 = (zFar + zNear) / deltaZ;
-            m.m23 = 2.0f * zNear * zFar / deltaZ;
-            m.m32 = -1.0f;
-            return m;
-        }
-
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            Matrix4x4 m = identity;
-            m.m00 = 2F / (right - left);
-            m.m11 = 2F / (top - bottom);
-            m.m22 = -2F / (zFar - zNear);
-            m.m03 = -(right + left) / (right - left);
-            m.m13 = -(top + bottom) / (top - bottom);
-            m.m23 = -(zFar + zNear) / (zFar - zNear);
-            return m;
-        }
-
-        public static Matrix4x4 LookAt(Vector3 from, Vector3 to, Vector3 up) => TRS(from, Quaternion.LookRotation(to - from, up), Vector3.one);
-
-        public Vector3 MultiplyPoint(Vector3 point)
-        {
-            float x = m00 * point.x + m01 * point.y + m02 * point.z + m03;
-            float y = m10 * point.x + m11 * point.y + m12 * point.z + m13;
-            float z = m20 * point.x + m21 * point.y + m22 * point.z + m23;
-            float w = 1F / (m30 * point.x + m31 * point.y + m32 * point.z + m33);
-            return new Vector3(x * w, y * w, z * w);
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 point) => new Vector3(
             m00 * point.x + m01 * point.y + m02 * point.z + m03,
             m10 * point.x + m11 * point.y + m12 * point.z + m13,
             m20 * point.x + m21 * point.y + m22 * point.z + m23);
-
-        public Vector3 MultiplyVector(Vector3 vector) => new Vector3(
-            m00 * vector.x + m01 * vector.y + m02 * vector.z,
-            m10 * vector.x + m11 * vector.y + m12 * vector.z,
-            m20 * vector.x + m21 * vector.y + m22 * vector.z);
 
         public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
         {
@@ -278,17 +134,6 @@ namespace UnityEngine
                     r[row, col] = lhs[row, 0] * rhs[0, col] + lhs[row, 1] * rhs[1, col] + lhs[row, 2] * rhs[2, col] + lhs[row, 3] * rhs[3, col];
             return r;
         }
-
-        public static Vector4 operator *(Matrix4x4 lhs, Vector4 v) => new Vector4(
-            lhs.m00 * v.x + lhs.m01 * v.y + lhs.m02 * v.z + lhs.m03 * v.w,
-            lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w,
-            lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
-            lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
-
-        public static bool operator ==(Matrix4x4 lhs, Matrix4x4 rhs) =>
-            lhs.GetColumn(0) == rhs.GetColumn(0) && lhs.GetColumn(1) == rhs.GetColumn(1) && lhs.GetColumn(2) == rhs.GetColumn(2) && lhs.GetColumn(3) == rhs.GetColumn(3);
-
-        public static bool operator !=(Matrix4x4 lhs, Matrix4x4 rhs) => !(lhs == rhs);
 
         public override bool Equals(object other) => other is Matrix4x4 m && Equals(m);
 
@@ -302,7 +147,6 @@ namespace UnityEngine
         public override int GetHashCode() => GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

@@ -23,50 +23,13 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-                }
-            }
-        }
-
         public static Quaternion identity => new Quaternion(0F, 0F, 0F, 1F);
-
-        public void Set(float newX, float newY, float newZ, float newW)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-            w = newW;
-        }
 
         public Vector3 eulerAngles
         {
             get => ToEuler(this);
             set => this = Euler(value);
         }
-
-        public Quaternion normalized => Normalize(this);
-        public void Normalize() => this = Normalize(this);
 
         public static Quaternion Normalize(Quaternion q)
         {
@@ -131,14 +94,6 @@ namespace UnityEngine
             return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
         }
 
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Math.Abs(w) > 1F ? normalized : this;
-            angle = 2F * (float)Math.Acos(Mathf.Clamp(q.w, -1F, 1F)) * Mathf.Rad2Deg;
-            float den = (float)Math.Sqrt(1.0 - q.w * q.w);
-            axis = den > 0.0001F ? new Vector3(q.x / den, q.y / den, q.z / den) : new Vector3(1F, 0F, 0F);
-        }
-
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {
             Vector3 from = fromDirection.normalized, to = toDirection.normalized;
@@ -154,8 +109,6 @@ namespace UnityEngine
             return Normalize(new Quaternion(c.x, c.y, c.z, 1F + d));
         }
 
-        public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection) => this = FromToRotation(fromDirection, toDirection);
-
         public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
@@ -170,9 +123,6 @@ namespace UnityEngine
             Vector3 u = Vector3.Cross(f, r);
             return FromBasis(r, u, f);
         }
-
-        public void SetLookRotation(Vector3 view) => this = LookRotation(view);
-        public void SetLookRotation(Vector3 view, Vector3 up) => this = LookRotation(view, up);
 
         // Quaternion of the rotation matrix whose columns are r, u, f (assumed orthonormal).
         internal static Quaternion FromBasis(Vector3 r, Vector3 u, Vector3 f)
@@ -213,54 +163,12 @@ namespace UnityEngine
 
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1.0F);
-            return IsEqualUsingDot(dot) ? 0.0f : (float)Math.Acos(dot) * 2.0F * Mathf.Rad2Deg;
-        }
-
-        static bool IsEqualUsingDot(float dot) => dot > 1.0f - kEpsilon;
-
         public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
         public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             if (Dot(a, b) < 0F) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
             return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-        }
-
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            double dot = (double)a.x * b.x + (double)a.y * b.y + (double)a.z * b.z + (double)a.w * b.w;
-            double sign = 1.0;
-            if (dot < 0)
-            {
-                dot = -dot;
-                sign = -1.0;
-            }
-            double wa, wb;
-            if (dot > 0.9995)
-            {
-                wa = 1.0 - t;
-                wb = t;
-            }
-            else
-            {
-                double theta = Math.Acos(dot), sinTheta = Math.Sin(theta);
-                wa = Math.Sin((1.0 - t) * theta) / sinTheta;
-                wb = Math.Sin(t * theta) / sinTheta;
-            }
-            wb *= sign;
-            return Normalize(new Quaternion((float)(wa * a.x + wb * b.x), (float)(wa * a.y + wb * b.y), (float)(wa * a.z + wb * b.z), (float)(wa * a.w + wb * b.w)));
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0.0f) return to;
-            return SlerpUnclamped(from, to, Math.Min(1.0f, maxDegreesDelta / angle));
         }
 
         public static Quaternion operator *(Quaternion lhs, Quaternion rhs) => new Quaternion(
@@ -281,15 +189,11 @@ namespace UnityEngine
                 (xz - wy) * point.x + (yz + wx) * point.y + (1F - (xx + yy)) * point.z);
         }
 
-        public static bool operator ==(Quaternion lhs, Quaternion rhs) => IsEqualUsingDot(Dot(lhs, rhs));
-        public static bool operator !=(Quaternion lhs, Quaternion rhs) => !(lhs == rhs);
-
         public override bool Equals(object other) => other is Quaternion q && Equals(q);
         public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

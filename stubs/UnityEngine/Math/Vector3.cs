@@ -9,7 +9,6 @@ namespace UnityEngine
     public struct Vector3 : IEquatable<Vector3>, IFormattable
     {
         public const float kEpsilon = 0.00001F;
-        public const float kEpsilonNormalSqrt = 1e-15F;
 
         public float x;
         public float y;
@@ -61,28 +60,10 @@ namespace UnityEngine
         public static Vector3 right => new Vector3(1F, 0F, 0F);
         public static Vector3 forward => new Vector3(0F, 0F, 1F);
         public static Vector3 back => new Vector3(0F, 0F, -1F);
-        public static Vector3 positiveInfinity => new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
-        public static Vector3 negativeInfinity => new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
         public float sqrMagnitude => x * x + y * y + z * z;
         public Vector3 normalized => Normalize(this);
-
-        public void Set(float newX, float newY, float newZ)
-        {
-            x = newX;
-            y = newY;
-            z = newZ;
-        }
-
-        public void Normalize() => this = Normalize(this);
-
-        public void Scale(Vector3 scale)
-        {
-            x *= scale.x;
-            y *= scale.y;
-            z *= scale.z;
-        }
 
         public static Vector3 Normalize(Vector3 value)
         {
@@ -91,7 +72,6 @@ namespace UnityEngine
         }
 
         public static float Magnitude(Vector3 v) => (float)Math.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
-        public static float SqrMagnitude(Vector3 v) => v.x * v.x + v.y * v.y + v.z * v.z;
 
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
@@ -118,106 +98,12 @@ namespace UnityEngine
             return dir * (ma + (mb - ma) * t);
         }
 
-        public static Vector3 RotateTowards(Vector3 current, Vector3 target, float maxRadiansDelta, float maxMagnitudeDelta)
-        {
-            float mc = current.magnitude, mt = target.magnitude;
-            if (mc < kEpsilon || mt < kEpsilon) return MoveTowards(current, target, maxMagnitudeDelta);
-            float angle = Angle(current, target) * Mathf.Deg2Rad;
-            float mag = Mathf.MoveTowards(mc, mt, maxMagnitudeDelta);
-            if (angle < 1e-6F) return current / mc * mag;
-            float t = Math.Min(1F, maxRadiansDelta / angle);
-            return SlerpUnclamped(current / mc, target / mt, t).normalized * mag;
-        }
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            float dx = target.x - current.x, dy = target.y - current.y, dz = target.z - current.z;
-            float sqDist = dx * dx + dy * dy + dz * dz;
-            if (sqDist == 0 || (maxDistanceDelta >= 0 && sqDist <= maxDistanceDelta * maxDistanceDelta)) return target;
-            float dist = (float)Math.Sqrt(sqDist);
-            return new Vector3(current.x + dx / dist * maxDistanceDelta, current.y + dy / dist * maxDistanceDelta, current.z + dz / dist * maxDistanceDelta);
-        }
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime) =>
-            SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed) =>
-            SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Mathf.Max(0.0001F, smoothTime);
-            float omega = 2F / smoothTime;
-            float x = omega * deltaTime;
-            float exp = 1F / (1F + x + 0.48F * x * x + 0.235F * x * x * x);
-            Vector3 change = current - target;
-            Vector3 originalTo = target;
-            float maxChange = maxSpeed * smoothTime;
-            change = ClampMagnitude(change, maxChange);
-            target = current - change;
-            Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            Vector3 output = target + (change + temp) * exp;
-            if (Dot(originalTo - current, output - originalTo) > 0)
-            {
-                output = originalTo;
-                currentVelocity = (output - originalTo) / deltaTime;
-            }
-            return output;
-        }
-
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static Vector3 Cross(Vector3 lhs, Vector3 rhs) =>
             new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
 
         public static float Dot(Vector3 lhs, Vector3 rhs) => lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
-        public static Vector3 Reflect(Vector3 inDirection, Vector3 inNormal) => -2F * Dot(inNormal, inDirection) * inNormal + inDirection;
-
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqrMag = Dot(onNormal, onNormal);
-            if (sqrMag < Mathf.Epsilon) return zero;
-            return onNormal * (Dot(vector, onNormal) / sqrMag);
-        }
-
-        public static Vector3 ProjectOnPlane(Vector3 vector, Vector3 planeNormal)
-        {
-            float sqrMag = Dot(planeNormal, planeNormal);
-            if (sqrMag < Mathf.Epsilon) return vector;
-            return vector - planeNormal * (Dot(vector, planeNormal) / sqrMag);
-        }
-
-        public static void OrthoNormalize(ref Vector3 normal, ref Vector3 tangent)
-        {
-            normal = Normalize(normal);
-            tangent = Normalize(ProjectOnPlane(tangent, normal));
-            if (tangent.sqrMagnitude < 0.5F) tangent = Normalize(Cross(normal, Math.Abs(normal.x) < 0.9F ? right : up));
-        }
-
-        public static float Angle(Vector3 from, Vector3 to)
-        {
-            float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < kEpsilonNormalSqrt) return 0F;
-            float dot = Mathf.Clamp(Dot(from, to) / denominator, -1F, 1F);
-            return (float)Math.Acos(dot) * Mathf.Rad2Deg;
-        }
-
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis) =>
-            Angle(from, to) * Mathf.Sign(Dot(axis, Cross(from, to)));
-
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-
-        public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-        {
-            float sqrMag = vector.sqrMagnitude;
-            if (sqrMag > maxLength * maxLength)
-            {
-                float mag = (float)Math.Sqrt(sqrMag);
-                return new Vector3(vector.x / mag * maxLength, vector.y / mag * maxLength, vector.z / mag * maxLength);
-            }
-            return vector;
-        }
 
         public static Vector3 Min(Vector3 lhs, Vector3 rhs) => new Vector3(Mathf.Min(lhs.x, rhs.x), Mathf.Min(lhs.y, rhs.y), Mathf.Min(lhs.z, rhs.z));
         public static Vector3 Max(Vector3 lhs, Vector3 rhs) => new Vector3(Mathf.Max(lhs.x, rhs.x), Mathf.Max(lhs.y, rhs.y), Mathf.Max(lhs.z, rhs.z));
@@ -242,7 +128,6 @@ namespace UnityEngine
         public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
 
         public string ToString(string format, IFormatProvider formatProvider)
         {

@@ -6,16 +6,14 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public enum Result { InProgress = 0, ConnectionError = 2 }
 
         public string url { get; set; }
         public string method { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
-        public bool isDone => result != Result.InProgress;
         public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
 
         public UnityWebRequest(string url, string method)
         {
@@ -31,7 +29,7 @@ namespace UnityEngine.Networking
             Debug.Log($"UnityWebRequest: {method} {url}: no network");
             result = Result.ConnectionError;
             error = "Cannot resolve destination host";
-            var op = new UnityWebRequestAsyncOperation { webRequest = this };
+            var op = new UnityWebRequestAsyncOperation();
             op.Complete();
             return op;
         }
@@ -41,7 +39,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
     public class DownloadHandler : IDisposable

@@ -36,8 +36,6 @@ namespace UnityEngine
             }
         }
 
-        public Bounds bounds => GetShape(out var s) ? s.bounds : new Bounds(go != null ? transform.position : Vector3.zero, Vector3.zero);
-
         public Vector3 ClosestPoint(Vector3 position) => GetShape(out var s) ? s.ClosestPoint(position) : position;
 
         /// <summary>The collider's world shape now; false for a collider without one.</summary>
@@ -79,7 +77,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
         public Transform transform => collider != null ? collider.transform : null;
     }
 }

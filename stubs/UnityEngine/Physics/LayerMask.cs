@@ -28,15 +28,6 @@ namespace UnityEngine
             for (int i = 0; i < layerNames.Length; i++) names[8 + i] = string.IsNullOrEmpty(layerNames[i]) ? null : layerNames[i];
         }
 
-        int m_Mask;
-
-        public int value { get => m_Mask; set => m_Mask = value; }
-
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName)) return -1;

@@ -108,8 +108,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    DeliverCollision(p.a, p.b, stage, up);
-                    DeliverCollision(p.b, p.a, stage, up);
+                    DeliverCollision(p.a, p.b, stage);
+                    DeliverCollision(p.b, p.a, stage);
                 }
             }
         }
@@ -254,20 +254,11 @@ namespace UnityEngine
             return false;
         }
 
-        static void DeliverCollision(Collider self, Collider other, Stage stage, Vector3 up)
+        static void DeliverCollision(Collider self, Collider other, Stage stage)
         {
             var message = CollisionMessages[(int)stage];
             if (!Listens(self.go, message) && !(self.body != null && Listens(self.body.go, message))) return;
-            var rel = (other.body != null ? other.body.stepVelocity : Vector3.zero) - (self.body != null ? self.body.stepVelocity : Vector3.zero);
-            var contacts = new ContactPoint[0];
-            if (stage != Stage.Exit)
-            {
-                float sep = PhysicsShape.Separation(self.shape, other.shape, up, out var n);
-                var q = other.shape.ClosestPoint(self.shape.c);
-                var point = (q + self.shape.ClosestPoint(q)) * 0.5f;
-                contacts = new[] { new ContactPoint { m_Point = point, m_Normal = n, m_This = self, m_Other = other, m_Separation = sep } };
-            }
-            Deliver(self, message, new Collision(other, rel, contacts));
+            Deliver(self, message, new Collision(other));
         }
 
         internal static void DropPairs(Collider c)
@@ -320,10 +311,6 @@ namespace UnityEngine
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Raycast(origin, direction, out _, maxDistance, layerMask, queryTriggerInteraction);
 
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-            => Raycast(ray.origin, ray.direction, out _, maxDistance, layerMask, queryTriggerInteraction);
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
@@ -337,10 +324,10 @@ namespace UnityEngine
             var dir = direction / len;
             bool any = false;
             foreach (var (c, s) in Candidates(layerMask, queryTriggerInteraction))
-                if (s.Raycast(origin, dir, maxDistance, out float t, out var n))
+                if (s.Raycast(origin, dir, maxDistance, out float t, out _))
                 {
                     maxDistance = t;
-                    hitInfo = new RaycastHit { m_Collider = c, m_Point = origin + dir * t, m_Normal = n, m_Distance = t };
+                    hitInfo = new RaycastHit { m_Collider = c, m_Point = origin + dir * t };
                     any = true;
                 }
             return any;
@@ -349,9 +336,6 @@ namespace UnityEngine
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Cast(PhysicsShape.Sphere(ray.origin, radius), ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-
-        public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction)
-            => BoxCast(center, halfExtents, direction, Quaternion.identity);
 
         public static bool BoxCast(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance = Mathf.Infinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
@@ -370,11 +354,10 @@ namespace UnityEngine
                 float t = PhysicsShape.Sweep(moving, dir, maxDistance, s);
                 if (t < 0f || t > maxDistance) continue;
                 var at = moving.Moved(dir * t);
-                PhysicsShape.Separation(at, s, Vector3.zero, out var n);
                 var point = s.ClosestPoint(at.c);
                 if (at.kind == PhysicsShapeKind.Box) point = (point + at.ClosestPoint(point)) * 0.5f;
                 maxDistance = t;
-                hitInfo = new RaycastHit { m_Collider = c, m_Point = point, m_Normal = n, m_Distance = t };
+                hitInfo = new RaycastHit { m_Collider = c, m_Point = point };
                 any = true;
             }
             return any;
@@ -383,9 +366,6 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
             => Overlap(PhysicsShape.Sphere(position, radius), layerMask, queryTriggerInteraction);
-
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
-            => OverlapBox(center, halfExtents, Quaternion.identity);
 
         public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers,
             QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)

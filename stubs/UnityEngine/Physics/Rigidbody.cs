@@ -20,8 +20,6 @@ namespace UnityEngine
         [NonSerialized] Vector3 addedAcceleration, addedVelocity, addedTorque, addedAngularAcceleration, addedAngularImpulse, addedAngularVelocity;
         [NonSerialized] Vector3? targetPosition;
         [NonSerialized] Quaternion? targetRotation;
-        /// <summary>The velocity this step moved the body with, before contacts: what Collision.relativeVelocity reports.</summary>
-        [NonSerialized] internal Vector3 stepVelocity;
 
         public Rigidbody() => Physics.Register(this);
 
@@ -32,9 +30,6 @@ namespace UnityEngine
         public float mass { get => bodyMass; set => bodyMass = Math.Max(value, 1e-7f); }
         public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
-
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -66,7 +61,6 @@ namespace UnityEngine
         internal void Integrate(float dt, Vector3 gravity, Vector3 inertia)
         {
             var t = transform;
-            var start = t.position;
             if (targetRotation.HasValue) t.rotation = targetRotation.Value;
             if (targetPosition.HasValue) t.position = targetPosition.Value;
             targetPosition = null;
@@ -74,7 +68,6 @@ namespace UnityEngine
             if (isKinematic)
             {
                 ClearForces();
-                stepVelocity = dt > 0f ? (t.position - start) / dt : Vector3.zero;
                 return;
             }
 
@@ -89,7 +82,6 @@ namespace UnityEngine
             t.position += linear * dt;
             float w = angular.magnitude;
             if (w > 1e-9f) t.rotation = Quaternion.Normalize(Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angular / w) * t.rotation);
-            stepVelocity = dt > 0f ? (t.position - start) / dt : linear;
         }
 
         internal bool TorquePending => addedTorque != Vector3.zero || addedAngularImpulse != Vector3.zero;

@@ -4,17 +4,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+    public enum AudioRolloffMode { Logarithmic = 0, Linear = 1 }
 
     public sealed class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            => new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
     }
 
     public class AudioBehaviour : Behaviour { }
@@ -22,7 +21,6 @@ namespace UnityEngine
     public sealed class AudioListener : AudioBehaviour
     {
         static bool paused;
-        public static float volume { get; set; } = 1f;
         /// <summary>Pausing the listener holds every source where it is.</summary>
         public static bool pause
         {
@@ -43,18 +41,14 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float spatialBlend { get; set; }
         public float dopplerLevel { get; set; } = 1f;
         public float spread { get; set; }
-        public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
         public AudioRolloffMode rolloffMode { get; set; } = AudioRolloffMode.Logarithmic;
-        public int priority { get; set; } = 128;
 
-        [NonSerialized] bool playing, paused;
-        [NonSerialized] float position, delay, lastSync;
+        [NonSerialized] float lastSync;
         [NonSerialized] float oneShotLeft, oneShotPosition;
 
         public float pitch
@@ -65,14 +59,13 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get { Sync(); return (playing && !paused) || oneShotLeft > 0f; }
+            get { Sync(); return oneShotLeft > 0f; }
         }
 
-        /// <summary>The playback position in seconds: of the clip, or else of the latest one-shot.</summary>
+        /// <summary>The playback position in seconds of the latest one-shot.</summary>
         public float time
         {
-            get { Sync(); return playing ? Mathf.Max(0f, position) : oneShotLeft > 0f ? oneShotPosition : 0f; }
-            set { Sync(); position = Mathf.Max(0f, value); }
+            get { Sync(); return oneShotLeft > 0f ? oneShotPosition : 0f; }
         }
 
         internal static void SyncAll()
@@ -86,28 +79,13 @@ namespace UnityEngine
             float now = Time.unscaledTime;
             float real = now > lastSync ? now - lastSync : 0f;
             lastSync = now;
-            if (!playing && oneShotLeft <= 0f) { sounding.Remove(this); return; }
+            if (oneShotLeft <= 0f) { sounding.Remove(this); return; }
             if (gameObject == null || !isActiveAndEnabled) { StopNow(); return; }
             if (AudioListener.pause) return;
             float rate = Mathf.Abs(sourcePitch);
-            if (playing && !paused)
-            {
-                float wait = Mathf.Min(delay, real);
-                delay -= wait;
-                position += (real - wait) * rate;
-                float length = clip != null ? clip.length : 0f;
-                if (position >= length && delay <= 0f)
-                {
-                    if (loop && length > 0f) position %= length;
-                    else if (!loop) { playing = false; position = 0f; }
-                }
-            }
-            if (oneShotLeft > 0f)
-            {
-                oneShotLeft -= real * rate;
-                oneShotPosition += real * rate;
-            }
-            if (!playing && oneShotLeft <= 0f) sounding.Remove(this);
+            oneShotLeft -= real * rate;
+            oneShotPosition += real * rate;
+            if (oneShotLeft <= 0f) sounding.Remove(this);
         }
 
         void Begin()
@@ -117,24 +95,10 @@ namespace UnityEngine
 
         void StopNow()
         {
-            playing = paused = false;
-            position = delay = oneShotLeft = 0f;
+            oneShotLeft = 0f;
             sounding.Remove(this);
         }
 
-        public void Play() => PlayDelayed(0f);
-        public void PlayDelayed(float delay)
-        {
-            Sync();
-            if (clip == null || !isActiveAndEnabled) return;
-            playing = true;
-            paused = false;
-            position = 0f;
-            this.delay = Mathf.Max(0f, delay);
-            Begin();
-        }
-
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             Sync();
@@ -145,7 +109,5 @@ namespace UnityEngine
         }
 
         public void Stop() { Sync(); StopNow(); }
-        public void Pause() { Sync(); if (playing) paused = true; }
-        public void UnPause() { Sync(); paused = false; }
     }
 }

@@ -5,21 +5,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         static readonly List<Camera> all = new List<Camera>();
 
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public int cullingMask { get; set; } = -1;
-        public float depth { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         float fixedAspect = -1f;
 
@@ -40,14 +33,11 @@ namespace UnityEngine
             get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
             set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height);
         }
-        public int pixelWidth => Mathf.RoundToInt(pixelRect.width);
-        public int pixelHeight => Mathf.RoundToInt(pixelRect.height);
         public float aspect
         {
             get => fixedAspect > 0f ? fixedAspect : pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f;
             set => fixedAspect = value;
         }
-        public void ResetAspect() => fixedAspect = -1f;
 
         // Half the view's height at a distance z along the view axis.
         float HalfHeight(float z) => orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -84,14 +74,5 @@ namespace UnityEngine
 
         public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
         public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
-
-        /// <summary>A ray from the near clip plane through the viewport point.</summary>
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            var near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            if (orthographic) return new Ray(near, transform.forward);
-            return new Ray(near, near - transform.position);
-        }
-        public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ScreenToViewportPoint(position));
     }
 }

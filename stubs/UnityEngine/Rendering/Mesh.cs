@@ -7,7 +7,6 @@ namespace UnityEngine
         Vector3[] norms = new Vector3[0];
         Vector4[] tans = new Vector4[0];
         Vector2[] uvs = new Vector2[0];
-        Color[] cols = new Color[0];
         int[] tris = new int[0];
 
         public Bounds bounds { get; set; }
@@ -17,10 +16,7 @@ namespace UnityEngine
 
         // The getters return copies, as Unity's do.
         public Vector3[] vertices { get => Copy(verts); set => verts = Copy(value); }
-        public Vector3[] normals { get => Copy(norms); set => norms = Copy(value); }
-        public Vector4[] tangents { get => Copy(tans); set => tans = Copy(value); }
         public Vector2[] uv { get => Copy(uvs); set => uvs = Copy(value); }
-        public Color[] colors { get => Copy(cols); set => cols = Copy(value); }
         /// <summary>Setting the triangles recalculates the bounds, as Unity does.</summary>
         public int[] triangles
         {
@@ -36,19 +32,6 @@ namespace UnityEngine
                 tris = Copy(value);
                 RecalculateBounds();
             }
-        }
-
-        internal static Mesh Copy(Mesh m) => new Mesh
-        {
-            name = m.name + " Instance", verts = Copy(m.verts), norms = Copy(m.norms), tans = Copy(m.tans),
-            uvs = Copy(m.uvs), cols = Copy(m.cols), tris = Copy(m.tris), bounds = m.bounds
-        };
-
-        public void Clear()
-        {
-            verts = new Vector3[0]; norms = new Vector3[0]; tans = new Vector4[0];
-            uvs = new Vector2[0]; cols = new Color[0]; tris = new int[0];
-            bounds = new Bounds();
         }
 
         public void RecalculateBounds()

@@ -4,15 +4,12 @@ namespace UnityEngine
     public sealed class Font : Object
     {
         public Font() { }
-        public Font(string name) { this.name = name; }
     }
 
     public sealed class TextMesh : Component
     {
         public string text { get; set; } = "";
         public Color color { get; set; } = Color.white;
-        public Font font { get; set; }
         public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1f;
     }
 }

@@ -3,21 +3,17 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, WorldSpace = 2 }
 
     public sealed class Canvas : Behaviour
     {
         [SerializeField] RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
         [SerializeField] int m_SortingOrder;
         [SerializeField] bool m_OverrideSorting;
-        [SerializeField] Camera m_Camera;
-        [SerializeField] float m_ScaleFactor = 1f;
 
         public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
         public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
-        public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
-        public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = value; }
 
         /// <summary>True when no canvas is above this one in the hierarchy.</summary>
         public bool isRootCanvas
@@ -27,19 +23,6 @@ namespace UnityEngine
                 for (var t = transform.parent; t != null; t = t.parent)
                     if (t.GetComponent<Canvas>() != null) return false;
                 return true;
-            }
-        }
-        public Canvas rootCanvas
-        {
-            get
-            {
-                var root = this;
-                for (var t = transform.parent; t != null; t = t.parent)
-                {
-                    var c = t.GetComponent<Canvas>();
-                    if (c != null) root = c;
-                }
-                return root;
             }
         }
     }
@@ -133,29 +116,18 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-        public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
 
         [SerializeField] ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
-        [SerializeField] float m_ReferencePixelsPerUnit = 100f;
-        [SerializeField] float m_ScaleFactor = 1f;
         [SerializeField] Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
-        [SerializeField] ScreenMatchMode m_ScreenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
-        [SerializeField] float m_MatchWidthOrHeight;
 
         public ScaleMode uiScaleMode { get => m_UiScaleMode; set => m_UiScaleMode = value; }
-        public float referencePixelsPerUnit { get => m_ReferencePixelsPerUnit; set => m_ReferencePixelsPerUnit = value; }
-        public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = Mathf.Max(0.01f, value); }
         public Vector2 referenceResolution { get => m_ReferenceResolution; set => m_ReferenceResolution = value; }
-        public ScreenMatchMode screenMatchMode { get => m_ScreenMatchMode; set => m_ScreenMatchMode = value; }
-        public float matchWidthOrHeight { get => m_MatchWidthOrHeight; set => m_MatchWidthOrHeight = value; }
     }
 
     /// <summary>Marks a canvas as taking taps; the stand-in's EventSystem raycasts every live canvas.</summary>
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        [SerializeField] bool m_IgnoreReversedGraphics = true;
-        public bool ignoreReversedGraphics { get => m_IgnoreReversedGraphics; set => m_IgnoreReversedGraphics = value; }
     }
 }

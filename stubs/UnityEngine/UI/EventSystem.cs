@@ -14,7 +14,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
         public virtual bool IsActive() => isActiveAndEnabled;
-        public bool IsDestroyed() => this == null;
     }
 
     public abstract class BaseRaycaster : UIBehaviour
@@ -69,23 +68,16 @@ namespace UnityEngine.EventSystems
         {
             if (target == null || !target.activeInHierarchy) return false;
             var centre = target.transform is RectTransform rt ? UiGeometry.Centre(rt) : (Vector2)target.transform.position;
-            var data = NewPointer(centre, new RaycastResult { gameObject = target, screenPosition = centre });
+            var data = NewPointer(centre, new RaycastResult { gameObject = target });
             var pressed = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             var click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             data.pointerPress = pressed ?? click;
             data.pointerClick = click;
-            data.rawPointerPress = target;
             bool handled = pressed != null;
             if (data.pointerPress != null) handled |= ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
             if (click != null) handled |= ExecuteEvents.Execute(click, data, ExecuteEvents.pointerClickHandler);
             return handled;
         }
-
-        /// <summary>
-        /// Stand-in API (the host's `screen` and tests): the topmost UI object at a screen point, as a
-        /// tap there would find it, or null.
-        /// </summary>
-        public static GameObject ObjectAt(Vector2 screenPosition) => Raycast(screenPosition).gameObject;
 
         static PointerEventData NewPointer(Vector2 position, RaycastResult hit) => new PointerEventData(current)
         {
@@ -93,11 +85,7 @@ namespace UnityEngine.EventSystems
             pressPosition = position,
             button = PointerEventData.InputButton.Left,
             eligibleForClick = true,
-            useDragThreshold = true,
-            clickCount = 1,
-            clickTime = Time.unscaledTime,
             pointerCurrentRaycast = hit,
-            pointerPressRaycast = hit,
         };
 
         static void Press(Vector2 position)
@@ -110,7 +98,6 @@ namespace UnityEngine.EventSystems
             var click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             p.pointerPress = pressed ?? click;
             p.pointerClick = click;
-            p.rawPointerPress = go;
             p.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(go);
             if (p.pointerDrag != null) ExecuteEvents.Execute(p.pointerDrag, p, ExecuteEvents.initializePotentialDrag);
         }
@@ -135,7 +122,6 @@ namespace UnityEngine.EventSystems
                 p.eligibleForClick = false;
                 p.pointerPress = null;
                 p.pointerClick = null;
-                p.rawPointerPress = null;
             }
             ExecuteEvents.Execute(p.pointerDrag, p, ExecuteEvents.dragHandler);
         }
@@ -156,7 +142,6 @@ namespace UnityEngine.EventSystems
             p.dragging = false;
             p.pointerPress = null;
             p.pointerClick = null;
-            p.rawPointerPress = null;
             p.pointerDrag = null;
             Hover(p, null);
         }
@@ -171,17 +156,11 @@ namespace UnityEngine.EventSystems
                     if (p.pointerEnter.transform.IsChildOf(t)) common = t;
             if (p.pointerEnter != null)
                 for (var t = p.pointerEnter.transform; t != null && t != common; t = t.parent)
-                {
                     ExecuteEvents.Execute(t.gameObject, p, ExecuteEvents.pointerExitHandler);
-                    p.hovered.Remove(t.gameObject);
-                }
             p.pointerEnter = target;
             if (target != null)
                 for (var t = target.transform; t != null && t != common; t = t.parent)
-                {
                     ExecuteEvents.Execute(t.gameObject, p, ExecuteEvents.pointerEnterHandler);
-                    p.hovered.Add(t.gameObject);
-                }
         }
 
         /// <summary>
@@ -216,7 +195,7 @@ namespace UnityEngine.EventSystems
                 if (!g.enabled || !g.raycastTarget || !(t is RectTransform rt)) continue;
                 if (!UiGeometry.Contains(rt, position) || !CanvasGroup.AllowsRaycast(t)) continue;
                 if (best.gameObject == null || order > best.sortingOrder || (order == best.sortingOrder && index > best.depth))
-                    best = new RaycastResult { gameObject = go, sortingOrder = order, depth = index, index = index, screenPosition = position, worldPosition = new Vector3(position.x, position.y, t.position.z) };
+                    best = new RaycastResult { gameObject = go, sortingOrder = order, depth = index };
             }
             foreach (var child in t.children.ToArray()) Walk(child, order, position, ref drawIndex, ref best);
         }

@@ -8,31 +8,16 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
         [SerializeField] bool m_Interactable = true;
-        [SerializeField] Graphic m_TargetGraphic;
-        [NonSerialized] bool pointerDown, pointerInside;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
-
-        protected override void Awake()
-        {
-            if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();
-        }
 
         /// <summary>Its own flag and every CanvasGroup up the parents (to one with ignoreParentGroups).</summary>
         public virtual bool IsInteractable() => m_Interactable && CanvasGroup.AllowsInteraction(transform);
-        protected bool IsPressed() => IsActive() && pointerDown && pointerInside;
 
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left) pointerDown = true;
-        }
-        public virtual void OnPointerUp(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left) pointerDown = false;
-        }
-        public virtual void OnPointerEnter(PointerEventData eventData) => pointerInside = true;
-        public virtual void OnPointerExit(PointerEventData eventData) => pointerInside = false;
+        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnPointerEnter(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -53,83 +38,46 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
 
-        [SerializeField] Text m_TextComponent;
-        [SerializeField] Graphic m_Placeholder;
-        [SerializeField] int m_CharacterLimit;
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [SerializeField] string m_Text = string.Empty;
 
-        public Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
-        public int characterLimit { get => m_CharacterLimit; set { m_CharacterLimit = Math.Max(0, value); SetText(m_Text, true); } }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public bool isFocused => false;
 
-        /// <summary>Setting a different text raises onValueChanged and shows it on the text component.</summary>
+        /// <summary>Setting a different text raises onValueChanged.</summary>
         public string text { get => m_Text; set => SetText(value, true); }
-        public void SetTextWithoutNotify(string input) => SetText(input, false);
 
         void SetText(string value, bool notify)
         {
             value = (value ?? string.Empty).Replace("\0", string.Empty);
-            if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
             if (value == m_Text) return;
             m_Text = value;
-            UpdateLabel();
             if (notify) m_OnValueChanged.Invoke(m_Text);
-        }
-
-        protected override void OnEnable() => UpdateLabel();
-
-        void UpdateLabel()
-        {
-            if (m_TextComponent != null) m_TextComponent.text = m_Text;
-            if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
         }
     }
 
     /// <summary>
     /// Scroll view: normalized positions move the content against the viewport as in Unity, and a
     /// drag moves the content, held inside the viewport unless Unrestricted (no rubber band, no
-    /// inertia: velocity keeps what is set).
+    /// inertia).
     /// </summary>
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
-        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         [SerializeField] RectTransform m_Content;
         [SerializeField] bool m_Horizontal = true;
         [SerializeField] bool m_Vertical = true;
         [SerializeField] MovementType m_MovementType = MovementType.Elastic;
-        [SerializeField] float m_Elasticity = 0.1f;
-        [SerializeField] bool m_Inertia = true;
-        [SerializeField] float m_DecelerationRate = 0.135f;
-        [SerializeField] float m_ScrollSensitivity = 1f;
-        [SerializeField] RectTransform m_Viewport;
-        [SerializeField] ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
-        [NonSerialized] Vector2 m_Velocity, m_PointerStartLocalCursor, m_ContentStartPosition, m_PrevPosition;
-        [NonSerialized] bool m_Dragging, m_HasPrev;
+        [NonSerialized] Vector2 m_PointerStartLocalCursor, m_ContentStartPosition;
+        [NonSerialized] bool m_Dragging;
 
         public RectTransform content { get => m_Content; set => m_Content = value; }
         public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
         public bool vertical { get => m_Vertical; set => m_Vertical = value; }
         public MovementType movementType { get => m_MovementType; set => m_MovementType = value; }
-        public float elasticity { get => m_Elasticity; set => m_Elasticity = value; }
-        public bool inertia { get => m_Inertia; set => m_Inertia = value; }
-        public float decelerationRate { get => m_DecelerationRate; set => m_DecelerationRate = value; }
-        public float scrollSensitivity { get => m_ScrollSensitivity; set => m_ScrollSensitivity = value; }
-        public RectTransform viewport { get => m_Viewport; set => m_Viewport = value; }
-        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
-        protected RectTransform viewRect => m_Viewport != null ? m_Viewport : (RectTransform)transform;
-
-        public void StopMovement() => m_Velocity = Vector2.zero;
+        protected RectTransform viewRect => (RectTransform)transform;
 
         public Vector2 normalizedPosition
         {
@@ -191,7 +139,6 @@ namespace UnityEngine.UI
             {
                 anchored[axis] = target;
                 m_Content.anchoredPosition = anchored;
-                m_Velocity[axis] = 0f;
             }
         }
 
@@ -222,10 +169,7 @@ namespace UnityEngine.UI
             if (position != m_Content.anchoredPosition) m_Content.anchoredPosition = position;
         }
 
-        public virtual void OnInitializePotentialDrag(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left) m_Velocity = Vector2.zero;
-        }
+        public virtual void OnInitializePotentialDrag(PointerEventData eventData) { }
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
@@ -248,16 +192,6 @@ namespace UnityEngine.UI
         public virtual void OnEndDrag(PointerEventData eventData)
         {
             if (eventData.button == PointerEventData.InputButton.Left) m_Dragging = false;
-        }
-
-        /// <summary>Raises onValueChanged once a frame when the content has moved.</summary>
-        protected virtual void LateUpdate()
-        {
-            if (m_Content == null) return;
-            var pos = m_Content.anchoredPosition;
-            if (m_HasPrev && pos != m_PrevPosition) m_OnValueChanged.Invoke(normalizedPosition);
-            m_PrevPosition = pos;
-            m_HasPrev = true;
         }
     }
 }

@@ -33,7 +33,7 @@ namespace UnityEngine.Video
         {
             if (prepared || clipAsset == null) return;
             prepared = true;
-            frame = new VideoTexture((int)clipAsset.width, (int)clipAsset.height) { name = clipAsset.name };
+            frame = new VideoTexture { name = clipAsset.name };
         }
 
         public void Play()
@@ -46,13 +46,6 @@ namespace UnityEngine.Video
             resumedAt = Time.time;
         }
 
-        public void Pause()
-        {
-            if (!playing) return;
-            playedBefore = Math.Min(Played, clipAsset != null ? clipAsset.length : 0.0);
-            playing = false;
-        }
-
         public void Stop()
         {
             playing = prepared = false;
@@ -62,11 +55,6 @@ namespace UnityEngine.Video
 
         sealed class VideoTexture : Texture
         {
-            public VideoTexture(int width, int height)
-            {
-                this.width = width;
-                this.height = height;
-            }
         }
     }
 }

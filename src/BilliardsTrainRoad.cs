@@ -49,7 +49,7 @@ public class BilliardsTrainRoad : BilliardsRoad, ITrainRoad
         // The train may travel 5 lane lengths. It starts 3 lane lengths behind the center when
         // right and ahead when left, facing back toward it.
         int length = laneLength * 5;
-        SpawnObstacle( SpawnerType.Train, pos, isRightStraight, length );
+        SpawnObstacle( SpawnerType.Train, pos, isRightStraight, length, 1f );
         
     }
 

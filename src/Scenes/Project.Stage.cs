@@ -28,8 +28,6 @@ namespace Scenes
         public static StageTable StageTableB { get; private set; }
         /// <summary>The tutorial stage, level 1 when ThisStageManager.UpdateUseTutorial(true).</summary>
         public static LevelTable TutorialLevelTable { get; private set; }
-        /// <summary>Each prefab template of the SpawnerTable by kind.</summary>
-        public static IReadOnlyDictionary<SpawnerType, GameObject> StagePrefabs => stagePrefabs;
 
         static readonly Dictionary<SpawnerType, GameObject> stagePrefabs = new Dictionary<SpawnerType, GameObject>();
         static Mesh stageBoxMesh;

@@ -45,6 +45,7 @@ public class BaseCar : Obstacle
         {
             lights[i].Hide();
         }
+        HyperCasual.IOUtility.PlayerPrefs.SaveEncryptedInt(AchievementKey, HyperCasual.IOUtility.PlayerPrefs.LoadEncryptedInt(AchievementKey, 0) + 1);
         base.Lanch();
     }
 

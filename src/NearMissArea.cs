@@ -19,5 +19,6 @@ public class NearMissArea : MonoBehaviour
         // becomes 2.4.
         if (Mathf.Abs(pointOnMyTrail.x - transform.position.x) < 1) pointOnMyTrail.x += pointOnMyTrail.x >= transform.position.x ? 2 : -2;
         ScoreManager.Instance.Increase(currentAddScore, pointOnMyTrail, LanguageTranslater.Loc("play.nearmiss"));
+        HyperCasual.IOUtility.PlayerPrefs.SaveEncryptedInt(NearMissCountKey, HyperCasual.IOUtility.PlayerPrefs.LoadEncryptedInt(NearMissCountKey, 0) + 1);
     }
 }

@@ -14,6 +14,7 @@ public class Train : Obstacle {
     private int id = -1;
 
     public override void Lanch() {
+        HyperCasual.IOUtility.PlayerPrefs.SaveEncryptedInt(AchievementKey, HyperCasual.IOUtility.PlayerPrefs.LoadEncryptedInt(AchievementKey, 0) + 1);
         base.Lanch();
     }
 

@@ -160,7 +160,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSkinShopSellsAnItemOnlyForEnoughCoins()
+        public void TheSkinShopSellsAnItemOnlyForEnoughCoinsAndTheItemUsedIsThePlayersCar()
         {
             var game = InGarage(AtLevel2());
             var coins = MoneyManager.Instance.CurrentAmount;
@@ -185,31 +185,38 @@ namespace Game.Tests
             Assert.DoesNotContain("PurchaseMessage", screen);
             Assert.True(ShopItem(ShopType.Skin, 1).IsUnlocked);
             Assert.True(game.Logged("purchased_item(shop_type=skin, item_name=0_RedCar)"));
+            Assert.Equal("Sedan1(Clone)", PlayerCar);
 
-            Assert.Contains("text SkinCollectedText: 2/3", InGarage(game.Restart()).Run("screen"));
+            Assert.Contains("text SkinCollectedText: 2/3", InGarage(game = game.Restart()).Run("screen"));
+            Assert.Equal("Sedan1(Clone)", PlayerCar);
+            Tap(game, ShopItem(ShopType.Skin, 0));
+            Assert.Equal("Sedan0(Clone)", PlayerCar);
         }
 
         [Fact]
-        public void AnAchievementItemUnlocksFromItsSavedCountAndIsOffered()
+        public void AnAchievementItemUnlocksFromTheCountsEarnedInPlayAndIsOffered()
         {
-            var game = AtLevel2();
-            HyperCasual.IOUtility.PlayerPrefs.SaveEncryptedInt("BlowUpCarCount", 10);
-            HyperCasual.IOUtility.PlayerPrefs.SaveEncryptedInt("NearMissCount", 15);
+            // Level 1 makes three near misses and blows up one car, the tenth, and a train.
+            var game = new Session();
+            HyperCasual.IOUtility.PlayerPrefs.SaveEncryptedInt("BlowUpCarCount", 9);
+            AtLevel2(game);
 
-            var screen = InGarage(game = game.Restart()).Run("screen");
+            var screen = InGarage(game).Run("screen");
             Assert.Contains("panels: Shop, NewSkinNotify", screen);
             Assert.Contains("text NewSkinDescription: Blow up 10 cars.", screen);
             Assert.Contains("text Skin2CollectedText: 1/3", screen);
 
             Assert.DoesNotContain("NewSkinNotify", game.Run("click NewSkinUseButton", "wait 0.5", "screen"));
             Assert.Same(ShopItem(ShopType.Skin2, 1), ShopManager.Instance.GetShop(ShopType.Skin2).CurrentSelectItem);
+            Assert.Equal("Truck2(Clone)", PlayerCar);
 
             game.Run("click Skin2Tab", "wait 0.5");
             Assert.False(ShopItem(ShopType.Skin, 0).gameObject.activeInHierarchy);
             Tap(game, ShopItem(ShopType.Skin2, 2));
             screen = game.Screen();
             Assert.Contains("text PurchaseMessage: Make 30 near misses.", screen);
-            Assert.Contains("text PurchaseGaugeText: 15/30", screen);
+            Assert.Contains("text PurchaseGaugeText: 3/30", screen);
+            Assert.Equal(1, HyperCasual.IOUtility.PlayerPrefs.LoadEncryptedInt("BlowUpTrainCount", 0));
             Assert.Contains("no active object named PurchaseButton", game.Run("click PurchaseButton"));
 
             game.Run("click PurchaseCancelButton", "click GarageBackButton", "wait 1");

@@ -11,7 +11,7 @@ namespace Host
 {
     /// <summary>
     /// The host's commands, shared by the program and the tests: wait S, press, release, hold S,
-    /// click NAME, key NAME, suspend, resume, screen, quit.
+    /// click NAME [N], key NAME, suspend, resume, screen, quit.
     /// </summary>
     public class Commands
     {
@@ -48,42 +48,69 @@ namespace Host
             var arg = parts.Length > 1 ? parts[1].Trim() : "";
             switch (parts[0])
             {
-                case "wait": Engine.Run(Seconds(arg)); break;
+                case "wait":
+                    if (!(Seconds(arg) is float wait)) return Usage("bad seconds: " + arg);
+                    Engine.Run(wait);
+                    break;
                 case "press": Input.SetTouch(true, ScreenCentre); Engine.Step(); break;
                 case "release": Input.SetTouch(false, ScreenCentre); Engine.Step(); break;
                 case "hold":
+                    if (!(Seconds(arg) is float hold)) return Usage("bad seconds: " + arg);
                     Input.SetTouch(true, ScreenCentre);
-                    Engine.Run(Seconds(arg));
+                    Engine.Run(hold);
                     Input.SetTouch(false, ScreenCentre);
                     Engine.Step();
                     break;
                 case "click": Click(arg); break;
-                case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Engine.Step(); break;
+                case "key":
+                    if (!Enum.TryParse(arg, true, out KeyCode key)) return Usage("unknown key: " + arg);
+                    Input.PressKey(key);
+                    Engine.Step();
+                    break;
                 case "suspend": Engine.SendApplicationPause(true); Engine.Step(); break;
                 case "resume": Engine.SendApplicationPause(false); Engine.Step(); break;
                 case "screen": output.Write(DescribeScreen()); break;
                 case "quit": return false;
-                default: output.WriteLine($"unknown command: {parts[0]} (wait S, press, release, hold S, click NAME, key NAME, suspend, resume, screen, quit)"); break;
+                default: return Usage("unknown command: " + parts[0]);
             }
+            return true;
+        }
+
+        bool Usage(string what)
+        {
+            output.WriteLine($"{what} (wait S, press, release, hold S, click NAME [N], key NAME, suspend, resume, screen, quit)");
             return true;
         }
 
         public void Quit() => Engine.SendApplicationQuit();
 
-        static float Seconds(string arg) => arg == "" ? 1f : float.Parse(arg, CultureInfo.InvariantCulture);
+        static float? Seconds(string arg) => arg == "" ? 1f : float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var s) ? s : null;
 
-        /// <summary>A tap on the active UI object of that name, or that ends with that path.</summary>
-        void Click(string name)
+        /// <summary>A tap on the N-th (0 the first) active UI object of that name, or that ends with that path, that a touch reaches.</summary>
+        void Click(string arg)
         {
-            var target = Engine.ActiveObjects().FirstOrDefault(g => g.name == name || Path(g).EndsWith("/" + name));
-            if (target == null)
+            var name = arg;
+            int index = 0;
+            var last = arg.LastIndexOf(' ');
+            if (last > 0 && int.TryParse(arg.Substring(last + 1), NumberStyles.None, CultureInfo.InvariantCulture, out index)) name = arg.Substring(0, last).Trim();
+            var named = Engine.ActiveObjects().Where(g => g.name == name || Path(g).EndsWith("/" + name)).ToList();
+            if (named.Count == 0)
             {
                 output.WriteLine($"no active object named {name}");
                 return;
             }
-            EventSystem.Click(target);
+            var reachable = named.Where(EventSystem.IsReachable).ToList();
+            if (index >= reachable.Count)
+            {
+                output.WriteLine($"{name} {index} is not reachable ({reachable.Count} of {named.Count} are)");
+                return;
+            }
+            EventSystem.Click(reachable[index]);
             Engine.Step();
         }
+
+        /// <summary>False under a zero scale, where nothing is drawn.</summary>
+        static bool Shown(Transform t) => t == null || (t.localScale.x != 0f && t.localScale.y != 0f && Shown(t.parent));
 
         static string Path(GameObject go) => go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
 
@@ -93,7 +120,7 @@ namespace Host
             var text = new System.Text.StringBuilder();
             var panels = UnityEngine.Object.FindObjectsOfType<Panel>().Where(p => p.IsActive).Select(p => p.panelType.ToString());
             text.AppendLine("panels: " + string.Join(", ", panels));
-            foreach (var label in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+            foreach (var label in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && !string.IsNullOrEmpty(t.text) && Shown(t.transform)))
                 text.AppendLine($"text {label.name}: {label.text.Replace("\n", " ")}");
             var player = UnityEngine.Object.FindObjectOfType<PlayerProvider>();
             if (player != null)

@@ -16,20 +16,24 @@ namespace Host
             var device = new Device();
             for (int i = 0; i < args.Length; i++)
             {
-                switch (args[i])
+                var option = args[i];
+                var hasValue = option == "--data" || option == "--seed" || option == "--region" || option == "--screen";
+                if (hasValue && ++i == args.Length) return Usage("no value for " + option);
+                switch (option)
                 {
-                    case "--data": device.DataPath = args[++i]; break;
-                    case "--seed": device.Seed = int.Parse(args[++i], CultureInfo.InvariantCulture); break;
-                    case "--debug-build": device.DebugBuild = true; break;
-                    case "--region": device.Region = args[++i]; break;
-                    case "--screen":
-                        var size = args[++i].Split('x');
-                        device.Width = int.Parse(size[0], CultureInfo.InvariantCulture);
-                        device.Height = int.Parse(size[1], CultureInfo.InvariantCulture);
+                    case "--data": device.DataPath = args[i]; break;
+                    case "--seed":
+                        if (!int.TryParse(args[i], NumberStyles.Integer, CultureInfo.InvariantCulture, out var seed)) return Usage("bad seed " + args[i]);
+                        device.Seed = seed;
                         break;
-                    default:
-                        Console.Error.WriteLine($"unknown option {args[i]}; options: --data DIR --seed N --debug-build --region CC --screen WxH");
-                        return 2;
+                    case "--debug-build": device.DebugBuild = true; break;
+                    case "--region": device.Region = args[i]; break;
+                    case "--screen":
+                        var size = args[i].Split('x');
+                        if (size.Length != 2 || !int.TryParse(size[0], NumberStyles.None, CultureInfo.InvariantCulture, out device.Width)
+                            || !int.TryParse(size[1], NumberStyles.None, CultureInfo.InvariantCulture, out device.Height)) return Usage("bad screen " + args[i]);
+                        break;
+                    default: return Usage("unknown option " + option);
                 }
             }
 
@@ -42,6 +46,12 @@ namespace Host
             }
             commands.Quit();
             return 0;
+        }
+
+        static int Usage(string what)
+        {
+            Console.Error.WriteLine($"{what}; options: --data DIR --seed N --debug-build --region CC --screen WxH");
+            return 2;
         }
     }
 

@@ -55,7 +55,6 @@ public class SkinList : MonoBehaviour {
 
         for (int i = 0; i < table.SkinCount; i++) {
             var item = itemSpawner.Spawn().GetComponent<CarItem>();
-            item.name = "CarItem" + i;
 
             // Pages sit side by side; the items fill each page row by row from its centre.
             var page = i / itemCountPerPage;
@@ -86,9 +85,6 @@ public class SkinList : MonoBehaviour {
         item.OnSelect();
 
         colorButtonSpawner.OnSelect(item.MySkinInfo, item.MySkinSaveData);
-        foreach (var button in colorButtonSpawner.GetCurrentActiveObjList()) {
-            button.name = "ColorButton" + button.GetComponent<ColorChangeButton>().MyColorId;
-        }
         newColorButton.UpdateState(item.MySkinSaveData);
     }
 

@@ -29,11 +29,6 @@ public class StageCreater : MonoBehaviour {
     /// </summary>
     public BaseFloor FirstFloor { get; private set; }
 
-    /// <summary>
-    /// The floors in place now, from the oldest kept to the newest.
-    /// </summary>
-    public IReadOnlyList<BaseFloor> FloorList => floorList;
-
     public bool IsCreatedAllFloor { get; private set; }
 
     public void CreateStage(LevelTable table) {

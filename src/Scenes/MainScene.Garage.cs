@@ -69,7 +69,7 @@ namespace Scenes
             var tabDot = Kit.Ui("TabDot", ui, Centre, Centre, new Vector2(0, -500), new Vector2(300, 40), typeof(TabDot), typeof(Spawner)).GetComponent<TabDot>();
             tabDot.GetComponent<Spawner>().Set("prefab", Project.TabDotPrefab);
             tabDot.Set("spawner", tabDot.GetComponent<Spawner>());
-            var colorButtons = Kit.Ui("ColorButtons", ui, Centre, Centre, new Vector2(0, 250), new Vector2(800, 120), typeof(ColorButtonSpawner)).GetComponent<ColorButtonSpawner>();
+            var colorButtons = Kit.Ui("ColorButtons", ui, Centre, Centre, new Vector2(0, 250), new Vector2(800, 120), typeof(ColorButtonSpawner), typeof(HorizontalLayoutGroup)).GetComponent<ColorButtonSpawner>();
             colorButtons.Set("prefab", Project.ColorButtonPrefab);
 
             var unlockRandom = GarageButton<UnlockRandomButton>("UnlockRandomButton", ui, Bottom, new Vector2(-260, 330), new Vector2(440, 140), "Unlock Random", garagePanel.OnTapRandomUnlock);
@@ -133,11 +133,6 @@ namespace Scenes
         static void BuildSkinShop(Transform parent)
         {
             var root = Kit.Ui("SkinShop", parent, Top, Top, new Vector2(0, -420), new Vector2(1000, 420));
-            var warning = Kit.Fill("WarningDialog", root, typeof(Dialog)).GetComponent<Dialog>();
-            GarageImage<ImageParts>("WarningWindow", warning.transform, Centre, Vector2.zero, new Vector2(700, 360), Color.white);
-            warning.Set("messageText", GarageText<TextParts>("WarningMessage", warning.transform, Centre, new Vector2(0, 60), string.Empty));
-            GarageButton<ButtonParts>("WarningOkButton", warning.transform, Centre, new Vector2(0, -100), new Vector2(200, 100), "OK", warning.Hide);
-
             skinShops.Add(BuildShop(root, ShopType.Skin, Project.SkinShopTable, new Vector2(-200, 170)));
             skinShops.Add(BuildShop(root, ShopType.Skin2, Project.Skin2ShopTable, new Vector2(200, 170)));
 
@@ -156,6 +151,10 @@ namespace Scenes
             dialog.Set("gauge", GarageGauge("PurchaseGauge", achievementType, new Vector2(0, 40), new Vector2(500, 40), true));
             GarageButton<ButtonParts>("PurchaseCancelButton", transform, Centre, new Vector2(130, -160), new Vector2(220, 100), "Cancel", () => ShopManager.Instance.OnTapCancel());
 
+            var warning = Kit.Fill("WarningDialog", root, typeof(Dialog)).GetComponent<Dialog>();
+            GarageImage<ImageParts>("WarningWindow", warning.transform, Centre, Vector2.zero, new Vector2(700, 360), Color.white);
+            warning.Set("messageText", GarageText<TextParts>("WarningMessage", warning.transform, Centre, new Vector2(0, 60), string.Empty));
+            GarageButton<ButtonParts>("WarningOkButton", warning.transform, Centre, new Vector2(0, -100), new Vector2(200, 100), "OK", warning.Hide);
             root.gameObject.AddComponent<ShopManager>().Set("warningDialog", warning);
         }
 
@@ -167,7 +166,7 @@ namespace Scenes
             GarageText<TextParts>(type + "TabText", tab.transform, Centre, Vector2.zero, string.Empty);
             var collected = GarageText<TextParts>(type + "CollectedText", shopObject, Centre, new Vector2(tabPosition.x, 110), string.Empty);
             // The items are on the tab's page, so a hidden tab's items cannot be tapped.
-            Kit.Ui(type + "Items", background.transform, Centre, Centre, Vector2.zero, new Vector2(1000, 300), typeof(Spawner))
+            Kit.Ui(type + "Items", background.transform, Centre, Centre, Vector2.zero, new Vector2(1000, 300), typeof(Spawner), typeof(HorizontalLayoutGroup))
                 .GetComponent<Spawner>().Set("prefab", Project.SkinItemPrefab);
 
             var shop = shopObject.gameObject.AddComponent<SkinShop>();
@@ -216,6 +215,7 @@ namespace Scenes
             label.text = text;
             label.color = Color.black;
             label.alignment = TextAnchor.MiddleCenter;
+            label.raycastTarget = false;
             return part.Set("languageKey", string.Empty);
         }
 

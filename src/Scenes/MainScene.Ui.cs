@@ -1,6 +1,5 @@
 using Dralavel;
 using Dralavel.Skin;
-using HyperCasual.Ads;
 using HyperCasual.CrossPromotion;
 using UnityEngine;
 using UnityEngine.Events;
@@ -106,13 +105,15 @@ namespace Scenes
             garage.Set("rateText", Text<TextParts>("GarageRateText", garage.transform, Centre, new Vector2(0, -90), string.Empty));
 
             var settings = Kit.Ui("SettingIcon", parent, TopRight, TopRight, new Vector2(-100, -100), new Vector2(120, 120), typeof(SettingIcon), typeof(Button)).GetComponent<SettingIcon>();
-            var icons = Kit.Ui("IconList", settings.transform, Centre, Centre, new Vector2(0, -140), new Vector2(120, 120));
+            var window = Image<ImageParts>("SettingWindow", parent, TopRight, new Vector2(-400, -500), new Vector2(700, 400), Color.white);
+            window.Set("hideOnAwake", true);
+            window.transform.localScale = Vector3.zero;
+            // The icons drop below the settings icon, which turns as it opens, over the window.
+            var icons = Kit.Ui("IconList", parent, TopRight, TopRight, new Vector2(-100, -240), new Vector2(120, 120));
             var se = IconButton<SeIcon>("SoundButton", icons);
             var vibration = IconButton<VibrationIcon>("VibrationButton", icons);
             OnClick(se.Item1, se.Item2.OnClick);
             OnClick(vibration.Item1, vibration.Item2.OnClick);
-            var window = Image<ImageParts>("SettingWindow", parent, TopRight, new Vector2(-400, -500), new Vector2(700, 400), Color.white);
-            window.Set("hideOnAwake", true);
             settings.Set("iconListParent", icons);
             settings.Set("window", window);
             settings.Set("languageParent", BuildLanguageButtons(window.transform));
@@ -164,19 +165,8 @@ namespace Scenes
         {
             var parent = panel.transform;
             Text<LevelClearPhrase>("LevelClearPhrase", parent, Centre, new Vector2(0, 300), string.Empty);
-            Button<ButtonParts>("NextLevelButton", parent, Centre, new Vector2(0, -300), "play.nextlevel", () =>
-            {
-                // The level-clear interstitial first, then the run's coins and score are kept and
-                // the next level loads, whether or not an ad played.
-                UnityAction next = () =>
-                {
-                    MoneyManager.Instance.SaveEarnMoney();
-                    ScoreManager.Instance.SaveCurrentScore();
-                    LevelManager.Instance.Increase();
-                    ((ThisGameManager)GameManager.Instance).TransNextLevel();
-                };
-                AdManager.Instance.ShowInterstitialWithKey(DralavelAdManager.Instance.GetLevelClearKey, () => next(), error => next());
-            });
+            var system = panel.gameObject.AddComponent<LevelClearSystem>();
+            Button<ButtonParts>("NextLevelButton", parent, Centre, new Vector2(0, -300), "play.nextlevel", system.DoNextLevel);
         }
 
         static void BuildGameManager(RectTransform canvas)
@@ -206,6 +196,7 @@ namespace Scenes
             var text = Kit.Ui(name, parent, anchor, anchor, position, new Vector2(600, 120), typeof(Text), typeof(T)).GetComponent<T>();
             text.GetComponent<Text>().color = Color.white;
             text.GetComponent<Text>().alignment = TextAnchor.MiddleCenter;
+            text.GetComponent<Text>().raycastTarget = false;
             text.Set("languageKey", languageKey);
             return text;
         }

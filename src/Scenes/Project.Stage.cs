@@ -378,7 +378,7 @@ namespace Scenes
                 var startObstacleRoad = StageObstacleRoad("StartObstacleRoad", round.transform);
                 var endObstacleRoad = StageObstacleRoad("EndObstacleRoad", round.transform);
                 var spawnPos = Kit.Make("ObstaclePos", startObstacleRoad.transform);
-                spawnPos.transform.localPosition = new Vector3(0f, 0.02f, radius + 60f);
+                spawnPos.transform.localPosition = new Vector3(0f, 0.02f, radius + 15f);
                 spawnPos.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
                 // Traffic leaving the ring ends in a tunnel.
                 StageTrigger("Tunnel", endObstacleRoad.transform, new Vector3(0f, 1.5f, radius + 25f), new Vector3(RoadWidth, 4f, 2f), typeof(MeshFilter), typeof(MeshRenderer), typeof(Tunnel))
@@ -540,7 +540,7 @@ namespace Scenes
                 StagePart("Deck", start.transform, new Vector3(0f, height, radius + 30f), new Vector3(RoadWidth, 0.02f, 60f), stageRoadMat);
                 StagePart("Deck", end.transform, new Vector3(0f, height, radius + 30f), new Vector3(RoadWidth, 0.02f, 60f), stageRoadMat);
                 var spawnPos = Kit.Make("ObstaclePos", start.transform);
-                spawnPos.transform.localPosition = new Vector3(0f, height + 0.02f, radius + 60f);
+                spawnPos.transform.localPosition = new Vector3(0f, height + 0.02f, radius + 15f);
                 spawnPos.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
                 side.Set("radius", radius)
                     .Set("startObstacleTrans", start.transform)

@@ -80,6 +80,7 @@ namespace Game.Tests
             Assert.Contains("panels: Game, Title", screen);
             Assert.Contains("player: Ignore", screen);
             Assert.Contains($"coins: {coins}", screen);
+            Assert.Contains($"coins: {coins}", game.Restart().Run("wait 1", "screen"));
         }
 
         [Fact]
@@ -132,13 +133,30 @@ namespace Game.Tests
         public void ALanguageButtonSavesTheChoiceAndMarksItselfWhileTheBuildKeepsChinese()
         {
             var game = new Session();
-            game.Run("wait 1", "click SettingIcon", "wait 0.5", "click EnglishButton", "wait 0.5");
+            // The settings window is closed: its buttons are neither shown nor reached by a tap.
+            var closed = game.Run("wait 1", "click EnglishButton", "screen");
+            Assert.Contains("EnglishButton 0 is not reachable", closed);
+            Assert.DoesNotContain("Label: English", closed);
+            Assert.False(UnityEngine.PlayerPrefs.HasKey("LangSettingByUser"));
+
+            game.Run("click SettingIcon", "wait 0.5", "click EnglishButton", "wait 0.5");
 
             Assert.Equal((int)SystemLanguage.English, UnityEngine.PlayerPrefs.GetInt("LangSettingByUser"));
             Assert.Equal(SystemLanguage.ChineseSimplified, LanguageTranslater.CurrentLanguage);
             var buttons = Object.FindObjectsOfType<LanguageButton>().ToDictionary(b => b.langType, b => b.transform.Find("Face").GetComponent<Image>().color);
             Assert.Equal(Color.white, buttons[LanguageButton.LangType.English]);
             Assert.Equal(Color.gray, buttons[LanguageButton.LangType.ChineseSimplified]);
+        }
+
+        [Fact]
+        public void AHostTypoPrintsTheUsageAndTheSessionGoesOn()
+        {
+            var game = new Session();
+            foreach (var typo in new[] { "key Nope", "wait abc", "hold x", "jump" })
+                Assert.Contains("(wait S, press, release", game.Run(typo));
+            Assert.Contains("player: Ignore", game.Run("wait 1", "screen"));
+            foreach (var options in new[] { "--seed x", "--screen 1080", "--data", "--fly" })
+                Assert.Equal(2, Host.Program.Main(options.Split(' ')));
         }
 
         [Fact]

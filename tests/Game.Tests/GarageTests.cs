@@ -22,7 +22,7 @@ namespace Game.Tests
 
         static Session InGarage(Session game)
         {
-            game.Run("click GarageButton", "wait 1");
+            game.Run("wait 1", "click GarageButton", "wait 1");
             return game;
         }
 
@@ -111,7 +111,7 @@ namespace Game.Tests
             game.Run("click UnlockRandomButton", "wait 1");
             var picked = Cars.Single(c => c.IsUnlocked && c.MySkinInfo.id != 0);
 
-            game.Run("click CarItem0", "wait 0.5");
+            game.Run("click CarItem(Clone) 0", "wait 0.5");
             Assert.Equal("Sedan0(Clone)", PlayerCar);
             Assert.Equal("Sedan0(Clone)", ShowRoomCar);
             Tap(game, Cars.First(c => !c.IsUnlocked));
@@ -145,9 +145,9 @@ namespace Game.Tests
             Assert.Equal("Sedan1(Clone)", PlayerCar);
             Assert.Equal("Sedan1(Clone)", ShowRoomCar);
 
-            game.Run("click ColorButton0", "wait 0.5");
+            game.Run("click ColorChangeButton(Clone) 0", "wait 0.5");
             Assert.Equal("Sedan0(Clone)", PlayerCar);
-            game.Run("click ColorButton2", "wait 0.5");
+            game.Run("click ColorChangeButton(Clone) 2", "wait 0.5");
             Assert.Equal("Sedan0(Clone)", PlayerCar);
 
             screen = game.Run("click NewColorButton", "wait 4", "screen");
@@ -167,16 +167,17 @@ namespace Game.Tests
             Assert.Contains("text SkinCollectedText: 1/3", game.Screen());
             Assert.False(ShopItem(ShopType.Skin2, 0).gameObject.activeInHierarchy);
 
-            Tap(game, ShopItem(ShopType.Skin, 1));
-            var screen = game.Screen();
+            var screen = game.Run("click SkinItem(Clone) 1", "wait 0.5", "screen");
             Assert.Contains("text PurchaseMessage: Do you want to buy new skin?", screen);
             Assert.Contains("text PurchasePrice: 300", screen);
+            // The purchase window covers the items.
+            Assert.Contains("SkinItem(Clone) 0 is not reachable", game.Run("click SkinItem(Clone) 0"));
             screen = game.Run("click PurchaseButton", "wait 0.5", "screen");
             Assert.Contains("text WarningMessage: Not enough star.", screen);
             Assert.DoesNotContain("PurchaseMessage", screen);
             Assert.False(ShopItem(ShopType.Skin, 1).IsUnlocked);
 
-            game.Run("click WarningOkButton", "wait 0.5");
+            Assert.DoesNotContain("WarningMessage", game.Run("click WarningOkButton", "wait 0.5", "screen"));
             MoneyManager.Instance.Earn(300);
             Tap(game, ShopItem(ShopType.Skin, 1));
             screen = game.Run("click PurchaseButton", "wait 0.5", "screen");

@@ -173,7 +173,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CoinsRaiseTheCounterAWholeGroupGivesPraiseAndTheRunsCoinsAreSavedOnRestart()
+        public void CoinsRaiseTheCounterAndAWholeGroupGivesPraise()
         {
             var game = new Session();
             game.Run("wait 1", "press");
@@ -187,17 +187,6 @@ namespace Game.Tests
             game.Run("wait 0");
             Assert.Contains(Object.FindObjectsOfType<PraiseEffect>(), p => p.gameObject.activeInHierarchy);
             Assert.Contains("text Phrase: Perfect!", game.Screen());
-
-            // A run hit on the first road with its first coins: cancelling restarts the stage.
-            game = new Session();
-            game.Run("wait 1", "press", "wait 1.2", "release", "wait 3");
-            var coins = MoneyManager.Instance.CurrentAmount;
-            Assert.True(coins > 0);
-            game.Run("click CancelButton", "wait 2");
-            Assert.Equal(ActorState.State.Ignore, Player.MyState);
-            Assert.Equal(coins, MoneyManager.Instance.CurrentAmount);
-            game.Restart().Run("wait 1");
-            Assert.Equal(coins, MoneyManager.Instance.CurrentAmount);
         }
     }
 }

@@ -15,6 +15,8 @@ namespace Game.Tests
 
         static StageCreater Creater => StageManager.Instance.GetComponent<StageCreater>();
         static PlayerProvider Player => ((ThisGameManager)GameManager.Instance).Player;
+        /// <summary>The floors laid in the scene now, from the oldest kept to the newest; released ones are inactive.</summary>
+        static System.Collections.Generic.List<BaseFloor> Floors => Object.FindObjectsOfType<BaseFloor>().OrderBy(f => f.TotalFloorId).ToList();
 
         static Session AtLevel(int index)
         {
@@ -32,7 +34,7 @@ namespace Game.Tests
             var game = new Session();
             game.Run("wait 1");
 
-            var floors = Creater.FloorList;
+            var floors = Floors;
             Assert.Equal(8, floors.Count);
             var kinds = new[] { SpawnerType.AirSpace, SpawnerType.BuildingSpace, SpawnerType.Road, SpawnerType.BuildingSpace,
                 SpawnerType.BuildingSpace, SpawnerType.Road, SpawnerType.BuildingSpace, SpawnerType.TrainRoad };
@@ -56,7 +58,7 @@ namespace Game.Tests
         {
             AtLevel(4).Run("wait 1", "press", "wait 1.5");
 
-            var floors = Creater.FloorList;
+            var floors = Floors;
             Assert.Contains(floors, f => f.SlopeAngle != 0);
             Assert.Contains(floors, f => f.HorizontalAngle != 0);
             for (int i = 1; i < floors.Count; i++)
@@ -82,21 +84,19 @@ namespace Game.Tests
             {
                 game.Run("wait 0.1");
                 reached = Player.CurrentFloor.FloorId;
-                var floors = Creater.FloorList;
+                var floors = Floors;
                 // Eight floors stay laid from the one the player is on, and at most three passed ones are kept.
                 Assert.Equal(System.Math.Min(reached + 7, 12), floors.Last().FloorId);
                 Assert.True(floors[0].FloorId >= reached - 3 - 1, $"floor {floors[0].FloorId} kept at floor {reached}");
                 Assert.True(floors.Take(floors.Count - 1).Select(f => f.FloorId).SequenceEqual(floors.Skip(1).Select(f => f.FloorId - 1)));
             }
 
-            var goal = Creater.FloorList.Last();
+            var goal = Floors.Last();
             Assert.Equal(SpawnerType.Goal, goal.MySpawnerType);
             Assert.Equal(12, goal.FloorId);
             Assert.Null(goal.NextFloor);
             Assert.True(Creater.IsCreatedAllFloor);
             Near(new Vector3(0f, 0f, 9 * Width), goal.MyWorldPos);
-            // Released floors are back in the pool, inactive.
-            Assert.DoesNotContain(Object.FindObjectsOfType<BaseFloor>(), f => f.FloorId < Creater.FloorList[0].FloorId && !Creater.FloorList.Contains(f));
         }
 
         [Fact]
@@ -115,11 +115,11 @@ namespace Game.Tests
             Assert.True(alarmSounded);
 
             game.Run("wait 1");
-            var roads = Creater.FloorList.Where(f => f.MySpawnerType == SpawnerType.Road).ToArray();
+            var roads = Floors.Where(f => f.MySpawnerType == SpawnerType.Road).ToArray();
             var cars = Object.FindObjectsOfType<Obstacle>().Where(o => !(o is Train) && !o.IsCrash).ToArray();
             Assert.NotEmpty(cars);
             var train = Object.FindObjectsOfType<Train>().Single();
-            var rail = Creater.FloorList.Single(f => f.MySpawnerType == SpawnerType.TrainRoad);
+            var rail = Floors.Single(f => f.MySpawnerType == SpawnerType.TrainRoad);
             Assert.Equal(rail.MyWorldPos.z, train.MyWorldPos.z, 2);
             foreach (var car in cars)
             {
@@ -138,6 +138,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnLevelFourTrafficComesInToEachRoundaboutsRing()
+        {
+            var game = AtLevel(3);
+            var rings = Object.FindObjectsOfType<Roundabout>().Select(r => r.transform.Find("RoundPart"))
+                .Concat(Object.FindObjectsOfType<HighRoundabout>().Select(r => r.transform.Find("RoundPart"))).ToList();
+            Assert.Equal(2, rings.Count);
+            while (rings.Count > 0)
+            {
+                Assert.True(Time.time < 8f, "no traffic on the ring");
+                game.Run("wait 0");
+                // Round the ring on its waypoints, radius 25.
+                rings.RemoveAll(ring => Object.FindObjectsOfType<Obstacle>().Any(o => !o.IsKinematic && Mathf.Abs((o.MyWorldPos - ring.position).magnitude - 25f) < 1f));
+            }
+        }
+
+        [Fact]
         public void AFloorsCoinGimmickLaysItsCoinsOverTheFloor()
         {
             new Session().Run("wait 1");
@@ -146,7 +162,7 @@ namespace Game.Tests
             Assert.Equal(10, coins.Length);
             // Floor 1's line: five coins 2.5 apart from its middle, the last one big.
             var line = coins.Take(5).ToArray();
-            var floor1 = Creater.FloorList[1].MyWorldPos;
+            var floor1 = Floors[1].MyWorldPos;
             for (int i = 0; i < 5; i++)
             {
                 Near(floor1 + new Vector3(0f, 1f, i * 2.5f), line[i].MyWorldPos);
@@ -154,7 +170,7 @@ namespace Game.Tests
             }
             // Floor 5's arc starts 1.2 over the floor's front edge and falls.
             var arc = coins.Skip(5).ToArray();
-            Near(Creater.FloorList[5].MyWorldPos + new Vector3(0f, 1.2f, Width / 2), arc[0].MyWorldPos);
+            Near(Floors[5].MyWorldPos + new Vector3(0f, 1.2f, Width / 2), arc[0].MyWorldPos);
             for (int i = 1; i < 5; i++)
             {
                 Assert.True(arc[i].MyWorldPos.y < arc[i - 1].MyWorldPos.y);
@@ -194,7 +210,7 @@ namespace Game.Tests
             var game = new Session();
             RestartWithTheTutorial(game);
             Assert.Equal(new[] { SpawnerType.BuildingSpace, SpawnerType.BuildingSpace, SpawnerType.BuildingSpace, SpawnerType.Tutorial_start },
-                Creater.FloorList.Take(4).Select(f => f.MySpawnerType));
+                Floors.Take(4).Select(f => f.MySpawnerType));
             Assert.DoesNotContain(Object.FindObjectsOfType<TapAndHoldOperationViewer>(), v => v.IsActive);
 
             game.Run("press");

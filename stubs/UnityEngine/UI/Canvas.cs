@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Canvas, CanvasGroup, RenderMode, RectTransformUtility and UnityEngine.UI.CanvasScaler, GraphicRaycaster.
+// Stand-in for UnityEngine.Canvas, CanvasGroup, RenderMode, RectTransformUtility and UnityEngine.UI.CanvasScaler, GraphicRaycaster, HorizontalLayoutGroup.
+using System.Linq;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine
@@ -129,5 +130,25 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
+    }
+
+    /// <summary>
+    /// Lays the active children out in a row at their own sizes, the row centred in this rect (middle
+    /// centre, no spacing, no child control). Unity rebuilds layout before drawing; here, each LateUpdate.
+    /// </summary>
+    [RequireComponent(typeof(RectTransform))]
+    public class HorizontalLayoutGroup : UIBehaviour
+    {
+        void LateUpdate()
+        {
+            var row = transform.children.Where(c => c.gameObject.activeSelf).OfType<RectTransform>().ToList();
+            float x = -row.Sum(c => c.rect.width) / 2f;
+            foreach (var child in row)
+            {
+                child.anchorMin = child.anchorMax = new Vector2(0.5f, 0.5f);
+                child.anchoredPosition = new Vector2(x + child.rect.width * child.pivot.x, 0f);
+                x += child.rect.width;
+            }
+        }
     }
 }

@@ -59,16 +59,28 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// Stand-in API (the host's `click NAME`): taps target as if at the centre of its rect,
-        /// without a raycast: pointer down to the first IPointerDownHandler up from target, pointer up
+        /// Stand-in API (the host's `click NAME`): whether a touch at the centre of target's rect is
+        /// on the screen and lands on target or one of its children, as the raycast finds it.
+        /// </summary>
+        public static bool IsReachable(GameObject target)
+        {
+            if (target == null || !target.activeInHierarchy || !(target.transform is RectTransform rt)) return false;
+            var centre = UiGeometry.Centre(rt);
+            if (!new Rect(0f, 0f, Screen.width, Screen.height).Contains(centre)) return false;
+            var hit = Raycast(centre).gameObject;
+            return hit != null && hit.transform.IsChildOf(target.transform);
+        }
+
+        /// <summary>
+        /// Stand-in API (the host's `click NAME`): taps target at the centre of its rect when the
+        /// touch reaches it: pointer down to the first IPointerDownHandler up from target, pointer up
         /// to the pressed object, click to the first IPointerClickHandler up from target. Returns
-        /// whether any handler got an event; an inactive target gets nothing.
+        /// whether any handler got an event; an unreachable target gets nothing.
         /// </summary>
         public static bool Click(GameObject target)
         {
-            if (target == null || !target.activeInHierarchy) return false;
-            var centre = target.transform is RectTransform rt ? UiGeometry.Centre(rt) : (Vector2)target.transform.position;
-            var data = NewPointer(centre, new RaycastResult { gameObject = target });
+            if (!IsReachable(target)) return false;
+            var data = NewPointer(UiGeometry.Centre((RectTransform)target.transform), new RaycastResult { gameObject = target });
             var pressed = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             var click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             data.pointerPress = pressed ?? click;

@@ -11,9 +11,8 @@ public class AppExit : MonoBehaviour
 
     void Update()
     {
-        // Any of these keys asks the store SDK to exit. GetKey stays true while held, so this runs
-        // every frame the key is down.
-        if (Input.GetKey(KeyCode.Escape) || Input.GetKey(KeyCode.Home) || Input.GetKey(KeyCode.F12))
+        // Any of these keys asks the store SDK to exit, once per press.
+        if (Input.GetKeyDown(KeyCode.Escape) || Input.GetKeyDown(KeyCode.Home) || Input.GetKeyDown(KeyCode.F12))
         {
             VivoAdAndroid.ExitvivoPay();
             Debug.Log("KeyCode.Escape事件");

@@ -14,6 +14,7 @@ public class Billboard : MonoBehaviour
         isBillboard = true;
         Transform camera = Camera.main.transform;
         this.transform.forward = camera.forward;
+        cor = StartCoroutine(Show());
     }
 
     /// <summary>

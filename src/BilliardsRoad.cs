@@ -61,6 +61,7 @@ public class BilliardsRoad : AirSpace
         laneLength = floorInfo.freeParam2;
 
         isRightStraight = 0 <= directAngle;
+        isCrash = false;
     
         MakeRoad();
     }
@@ -222,13 +223,13 @@ public class BilliardsRoad : AirSpace
         //負のdirが水平に近いほどx(-)*z
 
         float diffXrate;
-        // Each step moves roadWidth along z and sideways by tan(90 - |angle|) / roadWidth; the
-        // sign follows forward.x.
+        // Each step moves roadWidth along z and sideways by roadWidth * tan(|angle|); the sign
+        // follows forward.x.
         if ( 0 < forward.x  )
             //directangleに応じたズレ量
-            diffXrate = Mathf.Tan( (90 - Mathf.Abs(directAngle)) * Mathf.Deg2Rad ) / roadWidth;
+            diffXrate = Mathf.Tan( Mathf.Abs(directAngle) * Mathf.Deg2Rad ) * roadWidth;
         else
-            diffXrate = -(Mathf.Tan( (90 - Mathf.Abs(directAngle)) * Mathf.Deg2Rad ) / roadWidth);
+            diffXrate = -(Mathf.Tan( Mathf.Abs(directAngle) * Mathf.Deg2Rad ) * roadWidth);
 
         Vector3 diff = Vector3.forward * roadWidth + Vector3.right * diffXrate;
         if ( -2 <= directAngle && directAngle <= 2 )
@@ -272,7 +273,7 @@ public class BilliardsRoad : AirSpace
 
     public override void OnCrash()
     {
-        // Only the first crash counts; the flag stays set until a subclass clears it.
+        // Only the first crash counts; Place clears the flag for the next use.
         if (isCrash) return;
         isCrash = true;
     }

@@ -19,8 +19,8 @@ public class ContinueSystem : MonoBehaviour
         if (Time.unscaledTime > timeLimit)
         {
             Clear();
-            // After a timeout, onCountDown still runs this frame with a negative time left.
             onTimeOut();
+            return;
         }
 
         float timeLeft = timeLimit - Time.unscaledTime;

@@ -68,8 +68,8 @@ public class HighRoundabout : BaseSide {
 
         isCrash = false;
 
-        startAngle += floorInfo.freeParam1;
-        endAngle += floorInfo.freeParam2;
+        startAngle = floorInfo.freeParam1;
+        endAngle = floorInfo.freeParam2;
 
         // freeParam3 sets how long the spawner runs.
         float duration = floorInfo.freeParam3;

@@ -37,9 +37,8 @@ public class HorizontalRoad : BilliardsRoad {
         // Flipping X bows the middle control point to the outer side of the turn.
         inOutDir.x *= -1;
 
-        // The bow grows from 1 to 2 road widths with the sine of the angle; Mathf.Sin takes
-        // radians.
-        List<Vector3> bezierList = new List<Vector3>() { bezierStart, Vector3.Lerp( bezierStart, bezierStartTangent, 0.4f ) + inOutDir * roadWidth * Mathf.Lerp( 1, 2f, Mathf.Sin( Mathf.Abs( directAngle ) ) ), bezierStartTangent };
+        // The bow grows from 1 to 2 road widths with the sine of the angle.
+        List<Vector3> bezierList = new List<Vector3>() { bezierStart, Vector3.Lerp( bezierStart, bezierStartTangent, 0.4f ) + inOutDir * roadWidth * Mathf.Lerp( 1, 2f, Mathf.Sin( Mathf.Abs( directAngle ) * Mathf.Deg2Rad ) ), bezierStartTangent };
         List<Vector3> bezierListInvert = new List<Vector3>() { bezierEnd, bezierCenterStart, bezierEndTangent };
 
         Vector3 endForward = Forward;

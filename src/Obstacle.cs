@@ -161,7 +161,7 @@ public class Obstacle : MapObject
         Stop(null);
         var baseDir = (transform.position - centerPos).normalized;
         var targetPos = transform.position + baseDir * 2 + Vector3.up * 4;
-        transform.up = transform.InverseTransformDirection(targetPos.normalized);
+        transform.up = (targetPos - transform.position).normalized;
         mapModel.UpdateCollisionEnable(false);
         MoveWorldPos(targetPos, 0.2f, () =>
          {

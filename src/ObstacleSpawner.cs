@@ -20,6 +20,7 @@ public class ObstacleSpawner : MonoBehaviour
     {
         this.owner = owner;
         this.speedRate = speedRate;
+        isCrash = false;
         obstacleCor = StartCoroutine(SpawnObstacle(() =>
         {
             // The default gap between spawns is 1.1 to 2.2 s.
@@ -31,6 +32,7 @@ public class ObstacleSpawner : MonoBehaviour
     {
         this.owner = owner;
         this.speedRate = speedRate;
+        isCrash = false;
         obstacleCor = StartCoroutine(SpawnObstacle(interval));
         if (putFirstObstacle) StartCoroutine(PutFirstObstacle());
     }

@@ -180,6 +180,10 @@ public class PlayerProvider : ActorProvider {
         else if(!IsAir && !isOnFloor) {
             Jump();
         }
+        else if(isOnFloor && jumpCor != null) {
+            // Back on the floor within 0.2 s: the pending jump is dropped.
+            StopCoroutine(jumpCor);
+        }
     }
 
     public event Action onJumpAction;
@@ -189,7 +193,7 @@ public class PlayerProvider : ActorProvider {
     }
 
     /// <summary>
-    /// If Land runs within the 0.2 s, this coroutine is stopped and IsAir never becomes true.
+    /// If the floor is found again within the 0.2 s, this coroutine is stopped and IsAir never becomes true.
     /// </summary>
     IEnumerator OnJump() {
         float timer = 0.0f;

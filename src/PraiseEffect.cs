@@ -39,7 +39,6 @@ public class PraiseEffect : BaseEffect {
         if(lateAct != null) StopCoroutine(lateAct);
         // After 1 s the text fades from white to clear over 0.6 s.
         lateAct = StartCoroutine(LateAction(() => {
-            phraseText.Hide();
             billboard.isBillboard = false;
             phraseText.ChangeTextColor(Color.white, new Color(1, 1, 1, 0), 0.6f, () => phraseText.Hide());
         }));

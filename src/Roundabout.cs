@@ -41,10 +41,9 @@ public class Roundabout : BilliardsRoad
 
     protected override void Place(LevelTable.Floor floorInfo)
     {
-        // Angles accumulate with +=, so placing the same instance twice adds the parameters again
-        // instead of resetting them.
-        startAngle += floorInfo.freeParam1;
-        endAngle += floorInfo.freeParam2;
+        startAngle = floorInfo.freeParam1;
+        endAngle = floorInfo.freeParam2;
+        isCrash = false;
         float speed = floorInfo.freeParam3;
 
         float targetZpos = roadWidth / 2;
@@ -83,9 +82,10 @@ public class Roundabout : BilliardsRoad
         startPos += Vector3.back * 1.5f;
         EndPos = startPos;
 
-        // PrevFloor is dereferenced here without the null check used above, so this assumes a
-        // previous floor exists. The path runs 0 to 180 degrees, just inside the circle at -0.1.
-        wayPoints = GetWayPoints(PrevFloor.EndPos + Vector3.forward * (sideRoadLength - 1), 0, 180, -0.1f);
+        // The path starts where the previous floor ends (the first floor's start as above) and runs
+        // 0 to 180 degrees, just inside the circle at -0.1.
+        Vector3 prevEndPos = PrevFloor == null ? Vector3.back * roadWidth * 3 - Vector3.forward * targetZpos : PrevFloor.EndPos;
+        wayPoints = GetWayPoints(prevEndPos + Vector3.forward * (sideRoadLength - 1), 0, 180, -0.1f);
 
         startObstacleRoad.transform.localRotation = Quaternion.Euler(Vector3.up * startAngle);
 

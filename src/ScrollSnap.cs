@@ -59,10 +59,10 @@ public class ScrollSnap : ScrollRect
 
     public void InitPages(int xPages, int yPages)
     {
-        // Each page is 1/(pages-1) of the normalized range, so 5 pages gives steps of 0.25. A page
-        // count of 1 divides by zero and gives infinity.
-        hPerPage = (float)1 / (xPages - 1);
-        vPerPage = (float)1 / (yPages - 1);
+        // Each page is 1/(pages-1) of the normalized range, so 5 pages gives steps of 0.25. A
+        // single page has no step.
+        hPerPage = xPages > 1 ? (float)1 / (xPages - 1) : 0;
+        vPerPage = yPages > 1 ? (float)1 / (yPages - 1) : 0;
 
         horizontalPages = xPages;
         verticalPages = yPages;
@@ -73,6 +73,8 @@ public class ScrollSnap : ScrollRect
     public void SetPagePosition(int xPage, int yPage)
     {
         normalizedPosition = new Vector2(hPerPage * xPage, vPerPage * yPage);
+        hIndex = xPage;
+        vIndex = yPage;
         // Update is called directly so the snap target moves at once, not on the next frame.
         forcePositionUpdate = true;
         Update();
@@ -100,7 +102,7 @@ public class ScrollSnap : ScrollRect
             }
         }
 
-        // The target is refreshed from the stored indices, which only change at drag end.
+        // The target is refreshed from the stored indices, set at drag end or by SetPagePosition.
         if (forcePositionUpdate)
         {
             forcePositionUpdate = false;
@@ -140,16 +142,14 @@ public class ScrollSnap : ScrollRect
         if (horizontal && horizontalPages > 0)
         {
             var tempH = Mathf.RoundToInt(normalizedPosition.x / hPerPage);
-            // The clamp upper bound is pages, not pages-1, so an index one past the last page can
-            // survive.
-            tempH = Mathf.Clamp(tempH, 0, horizontalPages);
+            tempH = Mathf.Clamp(tempH, 0, horizontalPages - 1);
             hIndex = tempH;
         }
 
         if (vertical && verticalPages > 0)
         {
             var tempV = Mathf.RoundToInt(normalizedPosition.y / vPerPage);
-            tempV = Mathf.Clamp(tempV, 0, verticalPages);
+            tempV = Mathf.Clamp(tempV, 0, verticalPages - 1);
             vIndex = tempV;
         }
     }

@@ -56,6 +56,7 @@ public class TutorialSpot : MonoBehaviour {
         if (cor != null) StopCoroutine(cor);
         for (int i = 0; i < imageList.Count; i++) {
             imageList[i].color = Color.gray;
+            imageList[i].enabled = true;
         }
         // The collider goes off, so the spot shows only once.
         GetComponent<Collider>().enabled = false;

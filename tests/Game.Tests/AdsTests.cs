@@ -116,6 +116,14 @@ namespace Game.Tests
                 Assert.Contains("[Java] com.unity3d.player.UnityPlayerActivity.exitgame()", game.Run("key " + key));
             }
             Assert.DoesNotContain("exitgame", game.Run("wait 0.1"));
+            // A key held for several frames asks once.
+            var asked = Count(game, "exitgame()");
+            for (int i = 0; i < 5; i++)
+            {
+                UnityEngine.Input.PressKey(UnityEngine.KeyCode.Escape);
+                UnityEngine.Engine.Step();
+            }
+            Assert.Equal(asked + 1, Count(game, "exitgame()"));
         }
     }
 }

@@ -60,6 +60,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADragEndingPastTheLastPageSnapsBackToIt()
+        {
+            var game = InGarage(AtLevel2());
+            var pages = Object.FindObjectOfType<ScrollSnap>();
+            // An elastic overscroll past the second and last page.
+            pages.horizontalNormalizedPosition = 1.6f;
+            pages.OnEndDrag(new PointerEventData(EventSystem.current));
+            game.Run("wait 1");
+            Assert.Equal(1, pages.hIndex);
+            Assert.Equal(1f, pages.horizontalNormalizedPosition, 2);
+        }
+
+        [Fact]
         public void RandomUnlockSpendsThePriceUnlocksACarAndRaisesThePrice()
         {
             var game = InGarage(AtLevel2());

@@ -185,8 +185,31 @@ namespace Game.Tests
             Until(game, () => MoneyManager.Instance.CurrentAmount >= 28, 2f);
             Assert.Equal(28, MoneyManager.Instance.CurrentAmount);
             game.Run("wait 0");
-            Assert.Contains(Object.FindObjectsOfType<PraiseEffect>(), p => p.gameObject.activeInHierarchy);
+            var praise = Assert.Single(Object.FindObjectsOfType<PraiseEffect>(), p => p.gameObject.activeInHierarchy);
             Assert.Contains("text Phrase: Perfect!", game.Screen());
+
+            // The phrase keeps facing the camera as it turns, then fades out after 1 s.
+            Camera.main.transform.Rotate(Vector3.up * 30f);
+            game.Run("wait 0");
+            Assert.True((Camera.main.transform.forward - praise.GetComponentInChildren<Billboard>().transform.forward).magnitude < 0.01f);
+            game.Run("wait 1.3");
+            var phrase = praise.GetComponentInChildren<UnityEngine.UI.Text>();
+            Assert.True(phrase.enabled && phrase.color.a > 0.2f && phrase.color.a < 0.8f, $"alpha {phrase.color.a}");
+        }
+
+        [Fact]
+        public void ABriefLossOfTheFloorIsNoJump()
+        {
+            var first = new Session();
+            HyperCasual.IOUtility.PlayerPrefs.SaveEncryptedInt("CurrentLevel", 1);
+            var game = first.Restart();
+            game.Run("wait 1", "press");
+            int jumps = 0;
+            Player.onJumpAction += () => jumps++;
+            // Level 2's movable bridge lifts the car off the floor for a frame.
+            game.Run("wait 5");
+            Assert.Equal(0, jumps);
+            Assert.False(Player.IsAir);
         }
     }
 }

@@ -75,6 +75,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnAngledRoadsGroundTilesFollowItsCentreLine()
+        {
+            AtLevel(2).Run("wait 1");
+
+            var roads = Object.FindObjectsOfType<BilliardsRoad>();
+            Assert.Equal(3, roads.Length);
+            foreach (var road in roads)
+            {
+                var pos = road.MyWorldPos;
+                var tiles = Object.FindObjectsOfType<Ground>().Select(g => g.transform.position)
+                    .Where(p => p.z > pos.z - 4f && p.z < road.EndPos.z + 4f).ToList();
+                Assert.InRange(tiles.Count, 3, 4);
+                foreach (var tile in tiles)
+                    Assert.Equal(pos.x + (tile.z - pos.z) * road.Forward.x / road.Forward.z, tile.x, 1);
+            }
+        }
+
+        [Fact]
         public void FloorsAheadAreCreatedAsFloorsArePassedAndTheLastIsTheGoal()
         {
             var game = new Session();

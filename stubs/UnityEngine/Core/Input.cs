@@ -17,7 +17,7 @@ namespace UnityEngine
     {
         static bool wantDown, isDown, wasDown;
         static Vector2 wantPos, pos, lastPos;
-        static readonly HashSet<KeyCode> wantKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> wantKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>();
         static Touch? touch;
 
         /// <summary>Puts a finger on the screen (or lifts it) from the coming frame on.</summary>
@@ -29,6 +29,7 @@ namespace UnityEngine
         {
             wasDown = isDown; lastPos = pos;
             isDown = wantDown; pos = wantPos;
+            lastKeys.Clear(); lastKeys.UnionWith(keys);
             keys.Clear(); keys.UnionWith(wantKeys); wantKeys.Clear();
             if (isDown || wasDown)
             {
@@ -41,7 +42,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             wantDown = isDown = wasDown = false; touch = null;
-            wantKeys.Clear(); keys.Clear();
+            wantKeys.Clear(); keys.Clear(); lastKeys.Clear();
         }
 
         public static int touchCount => touch.HasValue ? 1 : 0;
@@ -52,7 +53,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => button == 0 && isDown && !wasDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && !isDown && wasDown;
 
-        public static bool GetKey(KeyCode key) => keys.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !lastKeys.Contains(key);
     }
 
     public static class Screen

@@ -62,6 +62,7 @@ public class FanMaker : MeshMaker
         uvs.Add(new Vector2(1, 0));
         uvs.Add(new Vector2(0, 0));
 
+        if (mesh != null) Destroy(mesh);
         mesh = new Mesh();
     }
 }

@@ -19,13 +19,13 @@ namespace Dralavel
         protected IEnumerator Play(float duration, System.Action<float> action)
         {
             var timer = 0f;
-            var rate = 0f;
-            // The loop exits on the clamped linear rate before the curve is applied only if the
-            // curve maps 1 to at least 1; a curve ending below 1 keeps the loop running.
-            while (rate < 1)
+            var progress = 0f;
+            // The loop ends on the linear progress, whatever the curve gives at its end.
+            while (progress < 1)
             {
                 timer += Time.unscaledDeltaTime;
-                rate = Mathf.Clamp01(timer / duration);
+                progress = Mathf.Clamp01(timer / duration);
+                var rate = progress;
                 if (useAnimationCurve)
                 {
                     rate = animationCurve.Evaluate(rate);

@@ -299,6 +299,13 @@ namespace Dralavel
         public void UpdateWorldRotation(AnimationCurve animationCurve, Vector3 idealRotation, float duration, Action onFinish = null)
         {
             startRotation = MyWorldRotation;
+
+            // A negative pitch reads near 360; it is turned back below zero as in UpdateLocalRotation.
+            if (180 < startRotation.x)
+            {
+                startRotation.x = (startRotation.x % 360) - 360;
+            }
+
             endRotation = idealRotation;
 
             if (duration <= 0)

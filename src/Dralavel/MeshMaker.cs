@@ -108,8 +108,8 @@ namespace Dralavel
 				uvs.Add(new Vector2(1f, 0));
 			}
 
-			// A fresh Mesh per build; the previous one is only replaced on the filter and
-			// collider, not destroyed here.
+			// A fresh Mesh per build; the previous one is destroyed.
+			if (mesh != null) Destroy(mesh);
 			mesh = new Mesh();
 		}
 
@@ -214,6 +214,7 @@ namespace Dralavel
 			// work with non-kinematic rigidbodies.
 			meshCollider.sharedMesh = mesh;
 			meshCollider.convex = true;
+			meshCollider.enabled = true;
 		}
 	}
 }

@@ -77,6 +77,19 @@ namespace Dralavel
                 tracker.enabled = true;
             }
 
+            /// <summary>
+            /// A source reused without a target stops following the last one.
+            /// </summary>
+            public void ReleaseTarget()
+            {
+                if (tracker == null)
+                {
+                    return;
+                }
+                tracker.UpdateIsTrack(false);
+                tracker.enabled = false;
+            }
+
             public void Stop()
             {
                 MyAudio.Stop();
@@ -121,7 +134,16 @@ namespace Dralavel
                 // -1 means no sound was started, because the clip was null or sound is off.
                 return -1;
             }
-            audio.MyAudio.PlayOneShot(clip, volume);
+            if (type == SoundType.BGM)
+            {
+                // A one-shot ignores loop, so music is played on the looping source itself.
+                audio.MyAudio.volume = volume;
+                audio.MyAudio.Play();
+            }
+            else
+            {
+                audio.MyAudio.PlayOneShot(clip, volume);
+            }
 
             return audio.UniqueId;
         }
@@ -205,6 +227,10 @@ namespace Dralavel
             if (trackingTarget != null)
             {
                 audio.ResistTarget(trackingTarget);
+            }
+            else
+            {
+                audio.ReleaseTarget();
             }
 
             return audio;

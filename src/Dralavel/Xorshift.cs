@@ -59,9 +59,9 @@ namespace Dralavel
             uint divideNumber = num / 10;
             digitNum--;
 
-            if (digitNum <= 0)
+            if (digitNum < 0)
             {
-                return (int)(divideNumber % 10);
+                return (int)(num % 10);
             }
             else
             {

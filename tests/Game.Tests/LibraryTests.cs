@@ -107,6 +107,12 @@ namespace Game.Tests
             maker.MakeMesh(strip.Take(2).ToList(), hasCollider: false);
             Assert.Equal(4, maker.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
             Assert.False(collider.enabled);
+
+            // Built again with its collider, the strip collides again; each rebuild frees the last mesh.
+            maker.MakeMesh(strip);
+            Assert.True(collider.enabled);
+            game.Run("wait 0");
+            Assert.True(mesh == null);
         }
 
         [Fact]

@@ -108,6 +108,16 @@ namespace UnityEngine
             if (oneShotLeft > 0f) Begin();
         }
 
+        /// <summary>Plays the clip; a looping source plays until stopped.</summary>
+        public void Play()
+        {
+            Sync();
+            if (clip == null || !isActiveAndEnabled) return;
+            oneShotLeft = loop ? float.PositiveInfinity : clip.length;
+            oneShotPosition = 0f;
+            Begin();
+        }
+
         public void Stop() { Sync(); StopNow(); }
     }
 }

@@ -24,6 +24,7 @@ namespace Game.Tests
 
             records.StartStage(3);
             records.Fail(3);
+            Assert.Equal(0, records.GetScoreSet(3).AverageScore);
             records.StartStage(3);
             records.Success(3, 120, 1);
             records.StartStage(4);
@@ -38,6 +39,7 @@ namespace Game.Tests
             Assert.Equal(120, set.bestScore);
             Assert.Equal(80, set.lastScore);
             Assert.Equal(200, set.totalScore);
+            Assert.Equal(100, set.AverageScore);
             Assert.Equal(3, reloaded.LastPlayStageID);
             Assert.Equal(3, reloaded.LastClearStageID);
             Assert.True(world.Logged("stage_start"));

@@ -47,8 +47,16 @@ namespace HyperCasual.CrossPromotion
             adTitle.text = setting.AppTitleText;
             string clickLink = string.Empty;
             string impressionLink = string.Empty;
-            clickLink = setting.AndroidClickLink;
-            impressionLink = setting.AndroidImpressionLink;
+            if (Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                clickLink = setting.IOSClickLink;
+                impressionLink = setting.IOSImpressionLink;
+            }
+            else
+            {
+                clickLink = setting.AndroidClickLink;
+                impressionLink = setting.AndroidImpressionLink;
+            }
 
             // Clears the previous ad's listener so a tap opens only the current ad's link.
             crossPromotionAdButton.onClick.RemoveAllListeners();

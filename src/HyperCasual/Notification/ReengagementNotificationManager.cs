@@ -129,10 +129,13 @@ namespace HyperCasual.Notification
             if (!isForCheck)
             {
                 reengagementConfig = config;
+                // A later load replaces the listeners of an earlier one instead of adding more.
+                SingletonMonoBehaviour<ApplicationStatusDetector>.Instance.OnSuspend.RemoveListener(ScheduleReengagementNotifications);
                 SingletonMonoBehaviour<ApplicationStatusDetector>.Instance.OnSuspend.AddListener(ScheduleReengagementNotifications);
                 // Resume cancels what suspend scheduled, so reminders fire only while the player
                 // is away.
-                SingletonMonoBehaviour<ApplicationStatusDetector>.Instance.OnResume.AddListener(_ => HideAndCancelReengagementNotifications());
+                SingletonMonoBehaviour<ApplicationStatusDetector>.Instance.OnResume.RemoveListener(HideAndCancelReengagementNotifications);
+                SingletonMonoBehaviour<ApplicationStatusDetector>.Instance.OnResume.AddListener(HideAndCancelReengagementNotifications);
                 InitUTNotifications(() =>
                 {
                     UTNotifications.Manager.Instance.SetPushNotificationsEnabled(true);
@@ -190,6 +193,11 @@ namespace HyperCasual.Notification
         /// <summary>
         /// Hide and cancel previous scheduled notifications.
         /// </summary>
+        private void HideAndCancelReengagementNotifications(System.TimeSpan away)
+        {
+            HideAndCancelReengagementNotifications();
+        }
+
         private void HideAndCancelReengagementNotifications()
         {
             // A missing key reads as -1, so the loop runs zero times. The key is deleted

@@ -20,11 +20,11 @@ namespace HyperCasual.StageSystem
 
         /// <summary>
         /// Divides by clearCount, not playCount. For example, a totalScore of 300 over 3 clears
-        /// gives 100.
+        /// gives 100; with no clear it is 0.
         /// </summary>
         public double AverageScore
         {
-            get { return (double) this.totalScore / (double) this.clearCount; }
+            get { return this.clearCount == 0 ? 0 : (double) this.totalScore / (double) this.clearCount; }
         }
     }
 }

@@ -38,6 +38,7 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => AddCall(call);
+        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
         public void Invoke(T0 arg0) => InvokeAll(c => ((UnityAction<T0>)c)(arg0));
     }
 }

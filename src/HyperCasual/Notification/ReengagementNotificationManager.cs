@@ -193,11 +193,6 @@ namespace HyperCasual.Notification
         /// <summary>
         /// Hide and cancel previous scheduled notifications.
         /// </summary>
-        private void HideAndCancelReengagementNotifications(System.TimeSpan away)
-        {
-            HideAndCancelReengagementNotifications();
-        }
-
         private void HideAndCancelReengagementNotifications()
         {
             // A missing key reads as -1, so the loop runs zero times. The key is deleted
@@ -211,6 +206,14 @@ namespace HyperCasual.Notification
 
             //delete the PlayerPref Key which only for Reengagement Notification
             IOUtility.PlayerPrefs.DeleteEncryptedKey(ReengagementRemoteConfigKey);
+        }
+
+        /// <summary>
+        /// The same on resume, whatever the time away.
+        /// </summary>
+        private void HideAndCancelReengagementNotifications(System.TimeSpan away)
+        {
+            HideAndCancelReengagementNotifications();
         }
         #endregion
 

@@ -19,10 +19,8 @@ public class BigCoinSpawner : CoinSpawner
             startPos += Vector3.up * 0.5f;
         }
         var forwardVec = myFloor.Forward;
-        var forward = forwardVec;
-        forward.y = 0;
 
-        var xPosAng = 0f;
+        var horizontalPos = 0f;
 
         var toUpperForwardVec = (forwardVec + Vector3.forward).normalized;
         var upperForwardAng = DralavelMath.VecToDeg(new Vector2(toUpperForwardVec.z, toUpperForwardVec.y));
@@ -47,18 +45,18 @@ public class BigCoinSpawner : CoinSpawner
             // Coins before the peak distance follow the upper arc. Past it, the lower arc
             // continues from its own peak, offset by the overshoot. With interval 5 and peak 12,
             // coins at 0, 5 and 10 use the upper arc, and 15 uses secondPartPos + 3.
-            if (xPosAng < maxHeightHorizontalPos)
+            if (horizontalPos < maxHeightHorizontalPos)
             {
-                pos = DralavelMath.GetParabolaPos(v0, upperForwardAng, xPosAng, toUpperForward);
+                pos = DralavelMath.GetParabolaPos(v0, upperForwardAng, horizontalPos, toUpperForward);
             }
             else
             {
-                pos = DralavelMath.GetParabolaPos(v0, lowerForwardAng, secondPartPos + xPosAng - maxHeightHorizontalPos, toLowerForward);
+                pos = DralavelMath.GetParabolaPos(v0, lowerForwardAng, secondPartPos + horizontalPos - maxHeightHorizontalPos, toLowerForward);
             }
             var coin = SingletonMonoBehaviour<ObjectPutter>.Instance.PutObject(SpawnerType.Coin).GetComponent<Coin>();
             coin.transform.position = startPos + pos;
             coin.Activate(this, Coin.Type.Big);
-            xPosAng += coinInterval;
+            horizontalPos += coinInterval;
         }
     }
 }

@@ -121,7 +121,6 @@ public class BilliardsRoad : AirSpace
         // Example: 30 degrees gives 1.1 - 0.333 = 0.767; small angles are capped at 1. It sets how
         // far the corner mesh is pulled back (times 0.2).
         float cutRate = Mathf.Min( 1.1f - Mathf.Clamp01( Mathf.Abs( directAngle ) / 90 ), 1f);
-        Vector3 kadomaxScale = new Vector3( 0.1f, 1f, 0.1f );
         // Equals sin(directAngle) and keeps its sign. It is only reached for |angle| of 3 or more,
         // so the divisor below is at least about 0.052.
         float sinN = Mathf.Cos( (90 - directAngle) * Mathf.Deg2Rad );
@@ -135,8 +134,6 @@ public class BilliardsRoad : AirSpace
 
         mesh.UpdateDirect( isClockwise );
 
-        //ローカルの真前
-        Vector3 localForwad = Quaternion.Euler( 0 , 90 * (isClockwise ? -1 : 1 ), 0f ) * forward;
         float roadHalfWidth = 2.4f;
 
         //中心座標
@@ -146,8 +143,6 @@ public class BilliardsRoad : AirSpace
         Vector3 async2 = forward * roadHalfWidth;
 
         Vector3 asyncCenter = Vector3.zero;
-        Vector3 asyncCenterInter = Vector3.Lerp(center, async, 0.5f);
-        Vector3 asyncOuterInter = Vector3.Lerp(outer, async2, 0.5f);
 
         List<Vector3> centerList = new List<Vector3>() { center, center + prevFloorForward*roadWidth,  outer };
         List<Vector3> asyncList = new List<Vector3>() { async, asyncCenter, async2 };

@@ -169,14 +169,14 @@ public class CarItem : ButtonParts
             return -1;
         }
 
-        var calcelUnlockData = SkinDataManager.Instance.UnlockNewColor(MyGroupType, MySkinInfo.id, MySkinInfo.name, newIndex);
+        var newSaveData = SkinDataManager.Instance.UnlockNewColor(MyGroupType, MySkinInfo.id, MySkinInfo.name, newIndex);
 
-        if (calcelUnlockData == null)
+        if (newSaveData == null)
         {
             return -2;
         }
 
-        MySkinSaveData = calcelUnlockData;
+        MySkinSaveData = newSaveData;
 
         return newIndex;
     }

@@ -82,8 +82,8 @@ public class Coin : MapObject
     private void OnTriggerEnter(Collider coll)
     {
         if (!coll.CompareTag("Player")) return;
-        // A player state of 0 ignores pickups entirely.
-        if (0 == ((ThisGameManager)SingletonMonoBehaviour<GameManager>.Instance).Player.MyState) return;
+        // An ignored player takes no pickups.
+        if (ActorState.State.Ignore == ((ThisGameManager)SingletonMonoBehaviour<GameManager>.Instance).Player.MyState) return;
 
         SpawnerType type = myType == Type.Normal ? SpawnerType.CoinEffect : SpawnerType.BigCoinEffect;
 

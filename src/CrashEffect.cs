@@ -6,7 +6,6 @@ public class CrashEffect : BaseEffect
     public override void PlayEffect<T>(T param)
     {
         var main = MyEffect.main;
-        var size = main.startSize;
         // param must be a Gradient; any other T throws InvalidCastException here.
         Gradient gradient = (Gradient)(object)param;
         main.startColor = new ParticleSystem.MinMaxGradient()

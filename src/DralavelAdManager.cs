@@ -59,10 +59,10 @@ public class DralavelAdManager : SingletonMonoBehaviour<DralavelAdManager>
 
         // The car-change screen needs 4 plays on the alternative path instead of 3. AddCoin,
         // MoreCoin and NewColor get no condition here.
-        var playCountCondition2 = ConditionFactory.PlayCountFromLastInterstitialAd(4, CompareOperation.GreaterThanOrEqualTo);
-        var condition2 = new AllCondition(installCondition, playCountCondition2);
+        var showRoomPlayCountCondition = ConditionFactory.PlayCountFromLastInterstitialAd(4, CompareOperation.GreaterThanOrEqualTo);
+        var showRoomPlayCondition = new AllCondition(installCondition, showRoomPlayCountCondition);
 
-        var showRoomBaseCondition = new AnyCondition(defaultCondition, condition2);
+        var showRoomBaseCondition = new AnyCondition(defaultCondition, showRoomPlayCondition);
         AdManager.Instance.SetConditionToShow(ChangeCarKey, showRoomBaseCondition);
     }
 }

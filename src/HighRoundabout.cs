@@ -51,10 +51,7 @@ public class HighRoundabout : BaseSide {
 
     void UpdateState() {
         foreach ( Transform trans in pillerParent ) {
-            Material mat = trans.GetComponent<Renderer>().sharedMaterial;
-            // Reading the old material has no effect; only the assignment matters.
-            mat = Dralavel.SingletonMonoBehaviour<EnvironmentManager>.Instance.TreeMat;
-            trans.GetComponent<Renderer>().sharedMaterial = mat;
+            trans.GetComponent<Renderer>().sharedMaterial = Dralavel.SingletonMonoBehaviour<EnvironmentManager>.Instance.TreeMat;
         }
     }
 
@@ -122,8 +119,8 @@ public class HighRoundabout : BaseSide {
 
         // Fills the remaining 15 degree steps on a ring widened by radiusDiff.
         for ( int cnt = 1; cnt < loop; cnt++ ) {
-            float rad = from + ( cnt + 1 ) * 15;
-            diffVec = GetRoundPoint( rad, radius + radiusDiff );
+            float angle = from + ( cnt + 1 ) * 15;
+            diffVec = GetRoundPoint( angle, radius + radiusDiff );
             retList.Add( diff + diffVec );
         }
 
@@ -145,8 +142,7 @@ public class HighRoundabout : BaseSide {
         // Negating and subtracting 90 turns clockwise angles into the unit circle; angle 0 maps to
         // (0, 0, -radius).
         angle = ( -angle - 90 ) * Mathf.Deg2Rad;
-        Vector3 plusPos = radius * ( new Vector3( Mathf.Cos( angle ), 0, Mathf.Sin( angle ) ) );
-        return plusPos;
+        return radius * ( new Vector3( Mathf.Cos( angle ), 0, Mathf.Sin( angle ) ) );
     }
 
     //--------------------------------------

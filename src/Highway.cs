@@ -18,9 +18,7 @@ public class Highway : SideRoad {
 
     void UpdateState() {
         foreach ( Transform trans in pillerParent ) {
-            Material mat = trans.GetComponent<Renderer>().sharedMaterial;
-            mat = Dralavel.SingletonMonoBehaviour<EnvironmentManager>.Instance.TreeMat;
-            trans.GetComponent<Renderer>().sharedMaterial = mat;
+            trans.GetComponent<Renderer>().sharedMaterial = Dralavel.SingletonMonoBehaviour<EnvironmentManager>.Instance.TreeMat;
         }
     }
 

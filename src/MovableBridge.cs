@@ -34,9 +34,7 @@ public class MovableBridge : AirSpace
         centerFloor.sharedMaterial = EnvironmentManager.Instance.PlayerRoadMat;
         for (int i = 0; bridgePartsList.Count > i; i++)
         {
-            var mat = bridgePartsList[i].sharedMaterial;
-            mat = EnvironmentManager.Instance.TreeMat;
-            bridgePartsList[i].sharedMaterial = mat;
+            bridgePartsList[i].sharedMaterial = EnvironmentManager.Instance.TreeMat;
         }
     }
 

@@ -59,11 +59,11 @@ public class ObstacleSpawner : MonoBehaviour
         // The int Range excludes its max, giving 1 to 3 obstacles, each 8 to 20 units beyond the
         // last, so up to 60 units ahead.
         int max = Random.Range(1, 4);
-        var posList = transform.position;
+        var spawnPos = transform.position;
         for (int i = 0; i < max; i++)
         {
-            posList += transform.forward * Random.Range(8f, 20f);
-            Spawn(posList);
+            spawnPos += transform.forward * Random.Range(8f, 20f);
+            Spawn(spawnPos);
             yield return null;
         }
     }

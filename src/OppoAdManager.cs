@@ -78,20 +78,20 @@ public class OppoAdManager : MonoBehaviour
 	/// </summary>
 	private string[] DecodeArgs(string argsJson, int min)
 	{
-		bool cloned = false;
+		bool invalidJson = false;
 		var data = Json.Deserialize(argsJson) as List<object>;
 		if (data == null)
 		{
 			Debug.LogError("Invalid JSON data: " + argsJson);
 			data = new List<object>();
-			cloned = true;
+			invalidJson = true;
 		}
 
 		if (data.Count < min)
 		{
 			// Invalid JSON has already been logged above, so the missing-values error is not
 			// logged a second time.
-			if (!cloned)
+			if (!invalidJson)
 			{
 				Debug.LogError("Missing one or more values: " + argsJson + " (expected " + min + ")");
 			}

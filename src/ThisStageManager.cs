@@ -106,8 +106,8 @@ public class ThisStageManager : StageManager {
         for (int i = 0; i < infCount; i++) {
             int index;
             if (80 < currentLevel) {
-                // The weight order is Building, Signal, Train, Road. With 13,10,7,20 (total 50),
-                // Road gets 40% and Building 26%.
+                // The weight order is Building, Signal, Train, Road. With 16,10,7,15 (total 48),
+                // Building gets 33% and Road 31%.
                 index = GetRandomIndexWithWeight(16, 10, 7, 15);
             }
             else if(60 < currentLevel) {

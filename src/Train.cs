@@ -44,22 +44,22 @@ public class Train : Obstacle {
     /// crash runs.
     /// </summary>
     public override void OnCrashToPlayer(Transform playerTrans) {
-        var r = playerTrans.GetComponent<Rigidbody>();
+        var playerBody = playerTrans.GetComponent<Rigidbody>();
         var mask = LayerMask.GetMask("Player");
         if (ObjectSearcher.HasObject(this.transform.position, transform.forward, 30f, mask)) {
             // Collision is turned off before the forces so the train's model does not block the
             // launched player.
             mapModel.UpdateCollisionEnable(false);
-            r.MoveRotation( Quaternion.Euler(transform.forward * 10f) );
-            r.AddForce((transform.forward + Vector3.up*1.5f) * 30f, ForceMode.VelocityChange);
-            r.AddTorque(10f*transform.forward * Mathf.PI, ForceMode.VelocityChange);
+            playerBody.MoveRotation( Quaternion.Euler(transform.forward * 10f) );
+            playerBody.AddForce((transform.forward + Vector3.up*1.5f) * 30f, ForceMode.VelocityChange);
+            playerBody.AddTorque(10f*transform.forward * Mathf.PI, ForceMode.VelocityChange);
             StartCoroutine(CrashAction());
 	    }
         else 
         if (ObjectSearcher.HasObjectInBox(this.transform.position, Vector3.one, transform.forward, 15f, mask)) {
             mapModel.UpdateCollisionEnable(false);
-            r.AddForce(transform.forward * 5f, ForceMode.VelocityChange);
-            r.AddTorque(10f*transform.forward * Mathf.PI, ForceMode.VelocityChange);
+            playerBody.AddForce(transform.forward * 5f, ForceMode.VelocityChange);
+            playerBody.AddTorque(10f*transform.forward * Mathf.PI, ForceMode.VelocityChange);
             base.OnCrashToPlayer(null);
         }
         else base.OnCrashToPlayer(null);
@@ -72,9 +72,9 @@ public class Train : Obstacle {
     /// seconds is about 0.3 real seconds of slow motion.
     /// </summary>
     IEnumerator CrashAction() {
-        var time = 0.05f;
-        SingletonMonoBehaviour<TimeController>.Instance.UpdateTimeScale(time);
-        yield return new WaitForSeconds(0.3f*time);
+        var slowTimeScale = 0.05f;
+        SingletonMonoBehaviour<TimeController>.Instance.UpdateTimeScale(slowTimeScale);
+        yield return new WaitForSeconds(0.3f*slowTimeScale);
         // Normal time comes back before the shake, vibration and game over.
         SingletonMonoBehaviour<TimeController>.Instance.UpdateTimeScale(1f);
         SingletonMonoBehaviour<CameraProvider>.Instance.PlayAction(CameraFunctionType.SHAKE, 1.5f, 0.3f);

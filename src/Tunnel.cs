@@ -6,14 +6,8 @@ public class Tunnel : MonoBehaviour {
         UpdateState();
     }
 
-    /// <summary>
-    /// The value read from the renderer is overwritten at once; only the environment's tree
-    /// material is applied.
-    /// </summary>
     private void UpdateState() {
-        var mat = GetComponent<Renderer>().sharedMaterial;
-        mat = SingletonMonoBehaviour<EnvironmentManager>.Instance.TreeMat;
-        GetComponent<Renderer>().sharedMaterial = mat;
+        GetComponent<Renderer>().sharedMaterial = SingletonMonoBehaviour<EnvironmentManager>.Instance.TreeMat;
     }
 
     /// <summary>

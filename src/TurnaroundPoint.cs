@@ -44,10 +44,10 @@ public class TurnaroundPoint : MonoBehaviour {
 
         ExitPlayer = true;
         
-        var pr = (Dralavel.SingletonMonoBehaviour<Dralavel.GameManager>.Instance as ThisGameManager).Player;
-        if(isStart) pr.GetComponent<PlayerMover>().SkipFloor(myFloor);
+        var player = (Dralavel.SingletonMonoBehaviour<Dralavel.GameManager>.Instance as ThisGameManager).Player;
+        if(isStart) player.GetComponent<PlayerMover>().SkipFloor(myFloor);
         playerTrans = coll.transform;
-        if(pr.MyState != Dralavel.ActorState.State.Invincible) {
+        if(player.MyState != Dralavel.ActorState.State.Invincible) {
             startPos = playerTrans.position;
             startDirect = playerTrans.forward;
         }
@@ -87,12 +87,12 @@ public class TurnaroundPoint : MonoBehaviour {
         // rate goes from 0 at entry to 1 at the exit; e.g. 3 units left of 12 gives 0.75.
         rate = 1f-Mathf.Clamp01(currentDistance/maxDistance);
 
-        var a1 = (exitPoint-pos).normalized;
-        var a = Vector3.Lerp(playerTrans.forward, a1, 0.6f);
-        var b = Vector3.Lerp(startDirect, exitDirect, rate);
+        var toExit = (exitPoint-pos).normalized;
+        var steerToExit = Vector3.Lerp(playerTrans.forward, toExit, 0.6f);
+        var pathHeading = Vector3.Lerp(startDirect, exitDirect, rate);
 
         // Weighs 30% toward the player's heading drawn to the exit, 70% toward the start-to-exit
         // heading blend.
-        return Vector3.Lerp(a, b, 0.7f);
+        return Vector3.Lerp(steerToExit, pathHeading, 0.7f);
     }
 }

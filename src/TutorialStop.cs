@@ -17,12 +17,12 @@ public class TutorialStop : AirSpace {
 
         // Obstacles in a box 1.2 times the road length are found; those off-screen (viewport x
         // beyond -0.1..1.1) are removed, so none appear where the player can't see them.
-        var tule = GetObject(Form.Box, MyWorldPos, new Vector3(roadLength*1.2f, 5f, roadWidth), LayerMask.GetMask("Obstacle"))
+        var obstacles = GetObject(Form.Box, MyWorldPos, new Vector3(roadLength*1.2f, 5f, roadWidth), LayerMask.GetMask("Obstacle"))
         .Select(n=>n.GetComponent<Dralavel.MapModel>().MapObj).ToList();
 
-        for (int i = 0; i < tule.Count; ++i) {
-            var pos = Camera.main.WorldToViewportPoint(tule[i].MyWorldPos);
-            if(pos.x < -0.1f || 1.1f < pos.x) tule[i].Deactivate();
+        for (int i = 0; i < obstacles.Count; ++i) {
+            var pos = Camera.main.WorldToViewportPoint(obstacles[i].MyWorldPos);
+            if(pos.x < -0.1f || 1.1f < pos.x) obstacles[i].Deactivate();
         }
 
         (mySide as SideRoad).UpdateSpawnInterval(()=>UnityEngine.Random.Range(3.5f, 5f));

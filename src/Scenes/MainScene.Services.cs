@@ -14,10 +14,9 @@ namespace Scenes
         static partial void BuildCrossPromotion(RectTransform titlePanel)
         {
             var corner = new Vector2(0f, 0f);
-            var centre = new Vector2(0.5f, 0.5f);
             var player = Kit.Ui("CrossPromotionAdPlayer", titlePanel, corner, corner, new Vector2(220, 320), new Vector2(360, 400), typeof(CanvasGroup), typeof(CrossPromotionAdPlayer));
-            var video = Kit.Ui("Video", player, centre, centre, new Vector2(0, 40), new Vector2(360, 320), typeof(RawImage), typeof(VideoPlayer), typeof(UIVideoPlayer), typeof(Button));
-            var title = Kit.Ui("Title", player, centre, centre, new Vector2(0, -160), new Vector2(360, 80), typeof(Text)).GetComponent<Text>();
+            var video = Kit.Ui("Video", player, Centre, Centre, new Vector2(0, 40), new Vector2(360, 320), typeof(RawImage), typeof(VideoPlayer), typeof(UIVideoPlayer), typeof(Button));
+            var title = Kit.Ui("Title", player, Centre, Centre, new Vector2(0, -160), new Vector2(360, 80), typeof(Text)).GetComponent<Text>();
             title.color = Color.white;
             title.alignment = TextAnchor.MiddleCenter;
 

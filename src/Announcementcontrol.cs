@@ -10,7 +10,7 @@ public class Announcementcontrol : MonoBehaviour
     /// </summary>
     void Start()
     {
-        if (TargetTrackingCamera.num >= 1)
+        if (TargetTrackingCamera.announcementCount >= 1)
         {
             gameObject.SetActive(false);
         }
@@ -18,7 +18,7 @@ public class Announcementcontrol : MonoBehaviour
         {
             gameObject.GetComponent<Image>().enabled = true;
         }
-        TargetTrackingCamera.num += 1;
+        TargetTrackingCamera.announcementCount += 1;
         Destroy(gameObject, 3f);
     }
 }

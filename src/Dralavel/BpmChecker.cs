@@ -18,9 +18,9 @@ namespace Dralavel {
 
         public void EndMeasure() {
             // The value is in seconds, so 30 beats over 15 s gives 30 × (60 / 15) = 120 bpm.
-            float elapsedTimeMinute = (Time.time - startTime);
-            float bpmRate = 60f / elapsedTimeMinute;
-            Debug.Log("bpm: " + count * bpmRate + " time: " + elapsedTimeMinute);
+            float elapsedSeconds = (Time.time - startTime);
+            float bpmRate = 60f / elapsedSeconds;
+            Debug.Log("bpm: " + count * bpmRate + " time: " + elapsedSeconds);
         }
     }
 }

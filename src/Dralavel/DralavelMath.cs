@@ -110,8 +110,8 @@ namespace Dralavel
             // Gravity is weakened by 0.1 so the arc carries slightly farther than true physics.
             var g = Mathf.Abs(Physics.gravity.y) - 0.1f;
             //重力をちょっと弱めて調整;
-            var half = Mathf.Tan(Deg2Rad(deg)) * x - g * Pow(x, 2) / (Pow(v0, 2) * (1 + Mathf.Cos(Deg2Rad(2 * deg))));
-            return forward * x + Vector3.up * half;
+            var height = Mathf.Tan(Deg2Rad(deg)) * x - g * Pow(x, 2) / (Pow(v0, 2) * (1 + Mathf.Cos(Deg2Rad(2 * deg))));
+            return forward * x + Vector3.up * height;
         }
 
         static float Deg2Rad(float deg) => deg * Mathf.Deg2Rad;

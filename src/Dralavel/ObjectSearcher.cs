@@ -63,9 +63,9 @@ namespace Dralavel
                 // Every form except Sphere, Box included, casts a thin ray and ignores
                 // halfExtents.
                 default:                
-                    if (Physics.Raycast(ray, out var hit2, distance, layerMask))
+                    if (Physics.Raycast(ray, out var rayHit, distance, layerMask))
 					{
-                        return hit2.collider.transform;
+                        return rayHit.collider.transform;
 					}
                     break;
             }

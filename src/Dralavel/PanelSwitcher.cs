@@ -109,9 +109,7 @@ namespace Dralavel
             panelDict
                 .Where((KeyValuePair<PanelType,Panel> panel) =>
                 {
-                    var tempPanel = panel;
-
-                    return tempPanel.Value.IsActive;
+                    return panel.Value.IsActive;
                 })
                 .ToList()
                 .ForEach((KeyValuePair<PanelType, Panel> panel) =>

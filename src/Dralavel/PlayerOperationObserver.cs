@@ -35,10 +35,10 @@ namespace Dralavel
 			provider = target;
 			adaptRatio = ratio;
 			// Both axes are divided by the same length, so drags are normalized to one screen
-			// dimension and keep their aspect; enum value 0 selects height.
-			var n = (int) adaptRatio == 0 ? Screen.height : Screen.width;
-			this.screenWidth = n;
-			this.screenHeight = n;
+			// dimension and keep their aspect.
+			var referenceLength = adaptRatio == AdaptRatio.Height ? Screen.height : Screen.width;
+			this.screenWidth = referenceLength;
+			this.screenHeight = referenceLength;
 		}
 
 		// pc用

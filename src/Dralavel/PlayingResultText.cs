@@ -21,11 +21,11 @@ namespace Dralavel
 		/// <param name="value"></param>
 		public void Display(int value)
 		{
-			var display_value = "+" + value;
+			var displayValue = "+" + value;
 			SetPos();
 
 			Show();
-			UpdateText(display_value);
+			UpdateText(displayValue);
 			if (cor != null) StopCoroutine(cor);
 			eColor = InitColor;
 			eColor.a = 0f;

@@ -38,9 +38,9 @@ namespace Dralavel
         {
             if (scoreObserver == null)
             {
-                var gameObject = new GameObject("ScoreObserver");
-                scoreObserver = gameObject.AddComponent<ScoreObserver>();
-                gameObject.transform.SetParent(GameStructure.Instance.GetTrans(GameStructure.Type.Observer));
+                var observerObject = new GameObject("ScoreObserver");
+                scoreObserver = observerObject.AddComponent<ScoreObserver>();
+                observerObject.transform.SetParent(GameStructure.Instance.GetTrans(GameStructure.Type.Observer));
             }
 
             if(bestScoreObserver == null)
@@ -50,9 +50,9 @@ namespace Dralavel
                 if(LevelManager.Instance.CurrentLevel < 1){
                     return;
                 }
-                var gameObject = new GameObject("BestScoreObserver");
-                bestScoreObserver = gameObject.AddComponent<BestScoreObserver>();
-                gameObject.transform.SetParent(GameStructure.Instance.GetTrans(GameStructure.Type.Observer));
+                var observerObject = new GameObject("BestScoreObserver");
+                bestScoreObserver = observerObject.AddComponent<BestScoreObserver>();
+                observerObject.transform.SetParent(GameStructure.Instance.GetTrans(GameStructure.Type.Observer));
             }
         }
 

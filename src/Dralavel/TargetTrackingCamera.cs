@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Dralavel {
     public class TargetTrackingCamera : TargetTracker {
-        public static int num = 0;
+        public static int announcementCount = 0;
         [SerializeField] bool canUseApproach = true;
         Vector3 diffPos;
         PlayerProvider playerProvider;

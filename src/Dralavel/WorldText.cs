@@ -43,10 +43,10 @@ namespace Dralavel {
             ChangeColor(textMesh.color, idealColor, duration, onFinish);
         }
 
-        public void ChangeColor(Color startPos, Color idealColor, float duration, System.Action onFinish = null)
+        public void ChangeColor(Color _startColor, Color idealColor, float duration, System.Action onFinish = null)
         {
             // Sets the start colour first, because the tween below starts from the current colour.
-            ChangeColor(startPos);
+            ChangeColor(_startColor);
             ChangeColor(colorCurve, idealColor, duration, onFinish);
         }
 

@@ -61,14 +61,10 @@ namespace Dralavel {
 		
 		public void ChangeSize(Vector2 newSize)
 		{
-			Vector2 size = rectTrans.sizeDelta;
-			// The sizeDelta that was read is overwritten straight away; newSize is used as given.
-			size = newSize;
+			Width = newSize.x;
+			Height = newSize.y;
 
-			Width = size.x;
-			Height = size.y;
-
-			rectTrans.sizeDelta = size;
+			rectTrans.sizeDelta = newSize;
 		}
 
 		void MovePosition(AnimationCurve animationCurve, float currentRate)

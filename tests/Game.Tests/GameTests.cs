@@ -162,7 +162,7 @@ namespace Game.Tests
         [Fact]
         public void TheFirstAnnouncementShowsForThreeSecondsOnly()
         {
-            TargetTrackingCamera.num = 0; // the count of announcements shown in this launch of the app
+            TargetTrackingCamera.announcementCount = 0; // the count of announcements shown in this launch of the app
             var game = new Session();
             game.Run("wait 1");
             Assert.True(GameObject.Find("Announcement").GetComponent<Image>().enabled);

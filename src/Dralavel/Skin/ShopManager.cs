@@ -11,10 +11,7 @@ namespace Dralavel.Skin
     /// </summary>
     public class ShopManager : SingletonMonoBehaviour<ShopManager>
     {
-        /// <summary>
-        /// EventName and the parameter constants below repeat the strings inside this key.
-        /// </summary>
-        public static readonly EventKey<string, string> ShopEventKey = new EventKey<string, string>("purchased_item", "shop_type", "item_name");
+        public static readonly EventKey<string, string> ShopEventKey = new EventKey<string, string>(EventName, ShopTypeParameterName, ItemName);
 
         private const string EventName = "purchased_item";
         private const string ShopTypeParameterName = "shop_type";

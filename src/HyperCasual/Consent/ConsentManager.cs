@@ -135,12 +135,12 @@ namespace HyperCasual.Consent {
             if (RemoteConfig.RemoteConfigManager.Exists () && RemoteConfig.RemoteConfigManager.Instance.IsABTestingForAdMediation) {
                 ShowIndicator ();
                 RemoteConfig.RemoteConfigManager.Instance.AddFetchedForABTestEventListener (() => {
-                    var mediationString = RemoteConfig.RemoteConfigManager.Instance.GetString ("ad_mediation", Ads.AdManager.Instance.MediationType.ToString ());
+                    var mediationString = RemoteConfig.RemoteConfigManager.Instance.GetString (RemoteConfig.RemoteConfigManager.KeyForAdMediation, Ads.AdManager.Instance.MediationType.ToString ());
                     Ads.AdManager.Instance.SetMediationType (Ads.AdMediationTypeConverter.ConvertToAdMediationType (mediationString));
                     Debug.Log ("Mediation by RemoteConfig: " + Ads.AdManager.Instance.MediationType);
                     Activate ();
                 }, (_) => {
-                    var mediationString = RemoteConfig.RemoteConfigManager.Instance.GetString ("ad_mediation", Ads.AdManager.Instance.MediationType.ToString ());
+                    var mediationString = RemoteConfig.RemoteConfigManager.Instance.GetString (RemoteConfig.RemoteConfigManager.KeyForAdMediation, Ads.AdManager.Instance.MediationType.ToString ());
                     Ads.AdManager.Instance.SetMediationType (Ads.AdMediationTypeConverter.ConvertToAdMediationType (mediationString));
                     Activate ();
                 });

@@ -165,7 +165,7 @@ namespace HyperCasual.Notification
                         //inscrease Id value
                         id++;
                         //make sure have the correct Id even we refreash on realtime
-                        int _id = id + IdOffset;
+                        int notificationId = id + IdOffset;
 
                         // Repeat i fires i intervals after the first time. With a 1 hour interval,
                         // i = 2 fires 2 hours after Schedule. Schedule is recomputed from the
@@ -174,7 +174,7 @@ namespace HyperCasual.Notification
                                 notification.Schedule.AddSeconds(notification.RepeatInterval.TotalSeconds * i),
                                 notification.Title,
                                 notification.Body,
-                                _id,
+                                notificationId,
                                 null,
                                 null,
                                 notification.Badge,

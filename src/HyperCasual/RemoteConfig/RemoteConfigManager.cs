@@ -94,8 +94,7 @@ namespace HyperCasual.RemoteConfig {
             // Scans only root objects of the scene, so components on child objects are never
             // bound.
             var allComponentsInScene = scene.GetRootGameObjects()
-                .SelectMany(go => go.GetComponents<MonoBehaviour>())
-                .Select(mb => mb);
+                .SelectMany(go => go.GetComponents<MonoBehaviour>());
 
             foreach (var component in allComponentsInScene) {
                 var componentType = component.GetType();

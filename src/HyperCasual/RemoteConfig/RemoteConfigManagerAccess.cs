@@ -98,7 +98,7 @@ namespace HyperCasual.RemoteConfig {
                 return defaultValue;
             }
 
-            return (float)0;
+            return 0f;
         }
 
         /// <summary>

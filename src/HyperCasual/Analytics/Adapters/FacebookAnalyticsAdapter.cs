@@ -42,11 +42,11 @@ namespace HyperCasual.Analytics.Adapters
         /// </summary>
         static public FacebookAnalyticsAdapter CreateDefault()
         {
-            FacebookAnalyticsAdapter fbkdAnalyticsAd = new FacebookAnalyticsAdapter();
-            fbkdAnalyticsAd.AddFilter(
+            FacebookAnalyticsAdapter adapter = new FacebookAnalyticsAdapter();
+            adapter.AddFilter(
                 new AllFilter()
             );
-            return fbkdAnalyticsAd;
+            return adapter;
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace HyperCasual.Analytics.Adapters
         /// <param name="parameters">Parameters.</param>
         override protected void Send(IEventKey eventKey, params object[] parameters)
         {
-            var Event = MapName(EventNameMap, eventKey.EventName);
+            var eventName = MapName(EventNameMap, eventKey.EventName);
             var dic = new Dictionary<string, object>();
 
             for (int i = 0; i < parameters.Length; i++)
@@ -104,7 +104,7 @@ namespace HyperCasual.Analytics.Adapters
             }
 
             // Rated is reached only through the PostRateScore mapping above.
-            if (Event == AppEventNames.Rated)
+            if (eventName == AppEventNames.Rated)
             {
                 //レート評価の最大値は5
                 dic.Add(AppEventParameterNames.MaxRatingValue, 5);

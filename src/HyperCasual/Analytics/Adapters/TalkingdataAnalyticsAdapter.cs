@@ -44,9 +44,9 @@ namespace HyperCasual.Analytics.Adapters
             return dic;
         }
 
-        private void SendEvent(string Event, Dictionary<string, object> dic)
+        private void SendEvent(string eventName, Dictionary<string, object> dic)
         {
-            TalkingDataGA.OnEvent(Event, dic);
+            TalkingDataGA.OnEvent(eventName, dic);
         }
     }
 }
